@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class LevelLayoutHelper : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ShipFlyInShotPlaceHolder : MonoBehaviour {
+
+	public void SpawnStud(){
+		
+	}
+}
