@@ -137,14 +137,14 @@ public class LevelTransition : MonoBehaviour {
 			op03 = new Vector2(30,30);
 			op01 = new Vector2(15,65);
 			op02 = new Vector2(60,20);
-		}else if(UIHelper.platform == UIHelper.PlatformScales.iPad || UIHelper.platform == UIHelper.PlatformScales.LowEnd){
+		}else if(UIHelper.platform == UIHelper.PlatformScales.iPad || UIHelper.platform == UIHelper.PlatformScales.iPhone){
 			op03 = new Vector2(30,30);
 			op01 = new Vector2(30,30);
 			op02 = new Vector2(-100,-100);
 		}
 			
 		UIButton cheatButton;
-		if(UIHelper.platform == UIHelper.PlatformScales.LowEnd){
+		if(UIHelper.platform == UIHelper.PlatformScales.iPhone){
 			cheatButton = UIHelper.CreateButton("unlock-01-large.png","unlock-02-large.png",(int)op03.x,(int)op03.y, UIHelper.Align.TopLeft);
 		}else{
 			cheatButton = UIHelper.CreateButton("unlock-01.png","unlock-02.png",(int)op03.x,(int)op03.y, UIHelper.Align.TopLeft);
@@ -194,7 +194,7 @@ public class LevelTransition : MonoBehaviour {
 		}
 			
 		//options
-		if(UIHelper.platform == UIHelper.PlatformScales.LowEnd){
+		if(UIHelper.platform == UIHelper.PlatformScales.iPhone){
 			menu2Button = UIHelper.CreateButton("play-01-large.png","play-02-large.png",(int)op01.x,(int)op01.y, UIHelper.Align.TopRight);
 			menu1Button = UIHelper.CreateButton("options-01-large.png","options-02-large.png",(int)op01.x,(int)op01.y, UIHelper.Align.TopRight);
 		}else{
@@ -320,7 +320,7 @@ public class LevelTransition : MonoBehaviour {
 			
 			//-- Close
 			UIButton kill;
-			if(UIHelper.platform == UIHelper.PlatformScales.LowEnd){
+			if(UIHelper.platform == UIHelper.PlatformScales.iPhone){
 				kill = UIHelper.CreateButtonCenter("close-01-large.png","close-02-large.png",295, -84);
 			}else{
 				kill = UIHelper.CreateButtonCenter("close-01.png","close-02.png",285, -82);

@@ -702,7 +702,7 @@ public class MenuUI : MonoBehaviour {
 
     // Gets character circle
     GameObject CharCircle;
-    if ( InputHelper.inputFaction == InputHelper.Faction.Jedi ) {
+    if ( InputHelper.inputFaction == ShipSprite.Faction.Jedi ) {
       CharCircle = Instantiate(
           Resources.Load( "CharacterPrefabs/Circles/AnakinKidCircle" ) ) as GameObject;
     } else {

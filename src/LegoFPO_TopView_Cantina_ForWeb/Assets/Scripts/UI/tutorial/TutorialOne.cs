@@ -130,7 +130,7 @@ public class TutorialOne : MonoBehaviour {
 	{
 		UIHelper.SetCurrentPlatform();
 		GameObject buttonBase;
-		if (UIHelper.platform == UIHelper.PlatformScales.IPhone)
+		if (UIHelper.platform == UIHelper.PlatformScales.iPhone)
 		{
 			buttonBase = (GameObject)Instantiate(Resources.Load("BottomUIIPhone"));
 		}
