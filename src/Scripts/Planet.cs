@@ -141,6 +141,10 @@ public class Planet : MonoBehaviour {
         }
 
         startingPopulationCapped = startingPopulation;
+
+        planetUI = (Instantiate(Resources.Load("PlanetUI")) as GameObject).GetComponent<PlanetUI>();
+        planetUI.transform.position = transform.position + Vector3.down * transform.localScale.y * 0.8f;
+        planetUI.SetUp();
         
         attackBeam = Instantiate(Resources.Load("beam" + InputHelper.inputFaction.ToString())) as GameObject;
         attackBeam.transform.position = transform.position + Vector3.right * 2;
@@ -177,6 +181,9 @@ public class Planet : MonoBehaviour {
         AttackEnemiesCalculate();
 
         InitalCaptureTest();
+
+        planetUI.SetCurrentNum(factionUnits);
+        planetUI.SetTotalNum(populationLimit);
     }
 
     void InitalCaptureTest() {

@@ -66,6 +66,9 @@ public class MenuUI : MonoBehaviour {
     UIHelper.SetCurrentPlatform();
     menuUI = this;
     MenuUI.finished = false;
+    if ( Application.loadedLevelName == "CheatScreen" ) {
+      CheatScreen();
+    } else
     if ( Application.isWebPlayer ) {
       TitleScreen();
     } else if ( !loaded ) {

@@ -520,8 +520,8 @@ public class LevelSelectUI : MonoBehaviour {
 		
 		optionsGroup.Add(UIHelper.CreateImageCenter("options-bg-3.png"));
 		
-		sfxBg1 = UIHelper.CreateImageCenter("op-button-audio-bg-01.png", -65);
-		sfxBg2 = UIHelper.CreateImageCenter("op-button-audio-bg-02.png", -65);
+		sfxBg1 = UIHelper.CreateImageCenter("op-button-audio-bg-01.png", -65, 0);
+		sfxBg2 = UIHelper.CreateImageCenter("op-button-audio-bg-02.png", -65, 0);
 		
 		optionsGroup.Add(sfxBg1);
 		optionsGroup.Add(sfxBg2);		
@@ -532,8 +532,8 @@ public class LevelSelectUI : MonoBehaviour {
 		Debug.Log("Options Start");
 		
 		
-		musicBg1 = UIHelper.CreateImageCenter("op-button-audio-bg-01.png", -190);
-		musicBg2 = UIHelper.CreateImageCenter("op-button-audio-bg-02.png", -190);
+		musicBg1 = UIHelper.CreateImageCenter("op-button-audio-bg-01.png", -190, 0);
+		musicBg2 = UIHelper.CreateImageCenter("op-button-audio-bg-02.png", -190, 0);
 		
 		optionsGroup.Add(musicBg1);
 		optionsGroup.Add(musicBg2);
@@ -544,7 +544,7 @@ public class LevelSelectUI : MonoBehaviour {
 		Debug.Log("Music Toggle");
 		
 		//Music Toggle
-		UIButton button1 = UIHelper.CreateButtonCenter("op-button-audio-07.png", "op-button-audio-06.png", -192);
+		UIButton button1 = UIHelper.CreateButtonCenter("op-button-audio-07.png", "op-button-audio-06.png", -192, 0);
 	
 		button1.onTouchUpInside += delegate (UIButton sender) {
 			if(AudioHelper.musicMute)
@@ -575,7 +575,7 @@ public class LevelSelectUI : MonoBehaviour {
 		
 		
 		//Sound FX Toggle
-		UIButton button2 = UIHelper.CreateButtonCenter("op-button-audio-08.png", "op-button-audio-05.png", -67);
+		UIButton button2 = UIHelper.CreateButtonCenter("op-button-audio-08.png", "op-button-audio-05.png", -67, 0);
 		
 		button2.onTouchUpInside += delegate (UIButton sender) {
 			if(AudioHelper.sfxMute)
@@ -606,7 +606,7 @@ public class LevelSelectUI : MonoBehaviour {
 		
 		
 		//Main menu
-		UIButton button3 = UIHelper.CreateButtonCenter("Button-Faction-Select-1.png", "Button-Faction-Select-2.png", 65);
+		UIButton button3 = UIHelper.CreateButtonCenter("Button-Faction-Select-1.png", "Button-Faction-Select-2.png", 65, 0);
 	
 		button3.onTouchUpInside += delegate (UIButton sender) {
 			CancelInvoke("PauseMenu");
@@ -623,7 +623,7 @@ public class LevelSelectUI : MonoBehaviour {
 		
 		
 		//Reset Game
-		UIButton button4 = UIHelper.CreateButtonCenter("op-button-return-01.png", "op-button-return-04.png", 190);
+		UIButton button4 = UIHelper.CreateButtonCenter("op-button-return-01.png", "op-button-return-04.png", 190, 0);
 	
 		button4.onTouchUpInside += delegate (UIButton sender) {
 			levelResetConfirm = true;
