@@ -1,0 +1,15 @@
+using UnityEngine;
+using Xunit;
+
+public class StartTests : GameTest {
+	[Fact]
+	public void PreloaderLeadsToTheTitleScreen () {
+		Start(null);
+		Assert.Equal("preloader", Application.loadedLevelName);
+		Wait(3);
+		Assert.Equal("menus", Application.loadedLevelName);
+		Assert.NotNull(Element("title-fg.png"));
+		Assert.IsType<UIButton>(Element("titleScreenButton-03.png"));
+		Assert.Equal(0, Engine.exceptionCount);
+	}
+}
