@@ -11,9 +11,28 @@ using Xunit;
 public abstract class GameTest : IDisposable {
 	protected readonly string prefs = Path.GetTempFileName();
 
+	// a fresh process: no save, and the statics the game's flow sets before a scene
 	protected GameTest () {
 		Engine.echo = false;
-		File.Delete(prefs);
+		Engine.Reset();
+		Engine.prefsPath = prefs;
+		SaveHelper.faction = ShipSprite.Faction.Jedi;
+		SaveHelper.ClearAll();
+		InputHelper.inputFaction = ShipSprite.Faction.Jedi;
+		UIHelper.useDefault = true;
+		MenuUI.currentScreen = MenuUI.Screens.Title;
+		AudioHelper.musicMute = AudioHelper.sfxMute = AudioHelper.levelOver = false;
+		LevelSelectUI.levelNumberCurrent = 0;
+		LevelSelectUI.lastSelectedPlanet = 1;
+		LevelSelectUI.loading = LevelTransition.loading = false;
+		GameUI.advertWaitLevels = 2;
+		CheatHelper.drumsticks = false;
+		Ship3D.Clear();
+		Shot.Clear();
+		Explosion.Clear();
+		MiniFig.miniFigDict.Clear();
+		StudPile.studPiles.Clear();
+		Playtomic.calls.Clear();
 	}
 
 	public void Dispose () { File.Delete(prefs); }
@@ -37,8 +56,18 @@ public abstract class GameTest : IDisposable {
 		return new Vector3(p.x, UnityEngine.Screen.height - p.y, 0);
 	}
 
+	// as a player does: the pointer goes there, then presses and lets go
 	protected void ClickAt (Transform t) {
 		Vector3 p = OnScreen(t);
+		Command("move", p);
 		Click(p.x, p.y);
+	}
+
+	protected static void Command (string verb, Vector3 p) {
+		Play.Command(verb + " " + (int)p.x + " " + (int)p.y);
+	}
+
+	protected static T Find<T> (System.Func<T, bool> which) where T : Component {
+		return Engine.FindAll<T>().FirstOrDefault(which);
 	}
 }

@@ -436,7 +436,7 @@ namespace UnityEngine {
 			for(Type t = copy.GetType(); t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType) {
 				foreach(FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					if(!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-					if(f.IsNotSerialized || f.IsInitOnly) continue;
+					if(f.GetCustomAttribute<NonSerializedAttribute>() != null || f.IsInitOnly) continue;
 					if(engineType || Serializable(f.FieldType)) f.SetValue(copy, Remap(map, f.GetValue(src)));
 				}
 			}
