@@ -75,8 +75,15 @@ public static class Play {
 			s.Append(Where("planet " + p.name + " " + p.faction, cam, p.transform));
 			s.AppendFormat(" ships Jedi {0} DarkSide {1} Other {2}", p.shipsJedi.Count, p.shipsDarkSide.Count, p.shipsOther.Count);
 			if(p.studPile) s.AppendFormat(" pile {0} {1}", p.studPile.faction, p.studPile.index);
-			if(p.planetUI) s.AppendFormat(" shows {0}/{1}", Number(p.planetUI.popCurrentNumLeftGo, p.planetUI.popCurrentNumRightGo), Number(p.planetUI.popTotalNumLeftGo, p.planetUI.popTotalNumRightGo));
+			if(p.planetUI) s.Append(" shows " + Shows(p.planetUI));
+			if(p.selectPlanetRenderer && p.selectPlanetRenderer.enabled) s.Append(" selected");
 			s.AppendLine();
+		}
+		GameObject rocks = GameObject.Find("Asteroids");
+		if(rocks) {
+			List<string> worn = new List<string>();
+			foreach(Renderer r in rocks.GetComponentsInChildren<Renderer>()) worn.Add(r.sharedMaterial ? r.sharedMaterial.name : "rock");
+			s.AppendLine("asteroids wear " + string.Join(",", worn));
 		}
 		foreach(PlanetSelect p in Engine.FindAll<PlanetSelect>()) {
 			PlanetStatusUI status = PlanetStatusUI.planetStatusUI[p.levelNumber];
@@ -101,6 +108,11 @@ public static class Play {
 		Vector3 p = cam.WorldToScreenPoint(t.position);
 		if(p.z <= 0 || p.x < 0 || p.x > UnityEngine.Screen.width || p.y < 0 || p.y > UnityEngine.Screen.height) return null;
 		return string.Format("{0} at {1:0},{2:0}", what, p.x, UnityEngine.Screen.height - p.y);
+	}
+
+	/// <summary>The population a planet's PlanetUI shows, "current/total", read off its digit sprites.</summary>
+	public static string Shows (PlanetUI ui) {
+		return Number(ui.popCurrentNumLeftGo, ui.popCurrentNumRightGo) + "/" + Number(ui.popTotalNumLeftGo, ui.popTotalNumRightGo);
 	}
 
 	// the digits a PlanetUI shows: frames of its 6x3 number sheet (0-4, then 5-9 after a blank)

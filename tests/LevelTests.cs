@@ -1,0 +1,130 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LevelTests : GameTest {
+	protected void StartLevel (string level, int number) {
+		LevelSelectUI.levelNumberCurrent = number;
+		UnityEngine.Random.seed = 7;
+		Start(level);
+		Wait(0.5f);
+	}
+
+	protected static Planet P (string name) { return Find<Planet>(p => p.name == name); }
+
+	protected void Drag (Transform from, Transform to) {
+		Vector3 a = OnScreen(from), b = OnScreen(to);
+		Command("down", a);
+		Command("move", (a + b) * 0.5f);
+		Command("move", b);
+		Command("up", b);
+	}
+
+	protected void StopAI () { Find<EnemyAIBasic>(a => true).CancelInvoke(); }
+}
+
+public class PlayingTests : LevelTests {
+	[Fact]
+	public void CutSceneLoadsTheSelectedLevelAfterItsLengthOrOnAClick () {
+		LevelSelectUI.selectedLevel = "Jedi01Tut";
+		Start("JediCutScene01");
+		Wait(5.5f);
+		Assert.Equal("JediCutScene01", Application.loadedLevelName);
+		Wait(1.7f);
+		Assert.Equal("Jedi01Tut", Application.loadedLevelName);
+
+		LevelSelectUI.selectedLevel = "Jedi07";
+		Start("JediCutScene01");
+		Wait(0.5f);
+		Click(500, 400);
+		Wait(1.1f);
+		Assert.Equal("Jedi07", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void DraggingSendsHalfTheShipsToAConnectedPlanetOnly () {
+		StartLevel("Jedi01", 1);
+		StopAI();
+		Planet home = P("Tatooine"), naboo = P("Naboo");
+		Assert.Equal(6, home.shipsJedi.Count);
+
+		Drag(home.transform, P("Mustafar").transform);
+		Assert.Equal("beamJediDotted", home.attackBeam.GetComponentInChildren<Renderer>().material.name);
+		Wait(2);
+		Assert.True(home.shipsJedi.Count >= 6);
+
+		Drag(home.transform, naboo.transform);
+		Wait(2);
+		Assert.InRange(home.shipsJedi.Count, 3, 4);
+		Wait(6);
+		Assert.True(naboo.ships.Count >= 3);
+		Assert.All(naboo.ships, s => Assert.Equal(ShipSprite.Faction.Jedi, s.faction));
+		Assert.Equal(0, Engine.exceptionCount);
+	}
+
+	[Fact]
+	public void ShipsTakeANeutralPlanetAndAnEnemyPlanetLeftWithoutShips () {
+		StartLevel("Jedi01", 1);
+		StopAI();
+		Planet naboo = P("Naboo"), mustafar = P("Mustafar");
+		Drag(P("Tatooine").transform, naboo.transform);
+		Wait(7);
+		Assert.Equal(ShipSprite.Faction.Jedi, naboo.faction);
+		Wait(4);
+		Assert.Equal(ShipSprite.Faction.Jedi, naboo.studPile.faction);
+		Assert.Equal(7, naboo.studPile.index);
+		int ships = naboo.shipsJedi.Count;
+		Wait(4);
+		Assert.True(naboo.shipsJedi.Count > ships);
+
+		Drag(naboo.transform, mustafar.transform);
+		for(int i = 0; i < 300 && mustafar.shipsJedi.Count == 0; i++) Wait(0.1f);
+		foreach(Ship3D dark in mustafar.shipsDarkSide.ToArray()) dark.Explode();
+		Wait(4);
+		Assert.Equal(ShipSprite.Faction.Jedi, mustafar.faction);
+		Assert.Equal(ShipSprite.Faction.Jedi, mustafar.studPile.faction);
+		Assert.InRange(mustafar.studPile.index, 1, 6);
+		Wait(6);
+		Assert.Equal(7, mustafar.studPile.index);
+		Assert.Equal(0, Engine.exceptionCount);
+	}
+
+	[Fact]
+	public void TheAISendsItsShipsToPlanetsItCanReach () {
+		StartLevel("Jedi01", 1);
+		Planet mustafar = P("Mustafar");
+		Ship3D sent = null;
+		for(int i = 0; i < 200 && sent == null; i++) {
+			Wait(0.1f);
+			sent = Engine.FindAll<Ship3D>().FirstOrDefault(s => s.gameObject.active && s.faction == ShipSprite.Faction.DarkSide && s.targetPlanet != mustafar);
+		}
+		Assert.NotNull(sent);
+		Assert.Contains(sent.targetPlanet, mustafar.planetsAccessable);
+		Assert.Equal(0, Engine.exceptionCount);
+	}
+
+	[Fact]
+	public void PlanetNumbersFollowTheirShips () {
+		StartLevel("Jedi01", 1);
+		StopAI();
+		Planet home = P("Tatooine");
+		Assert.Equal("6/10", Play.Shows(home.planetUI));
+		Assert.Equal("0/10", Play.Shows(P("Naboo").planetUI));
+		Drag(home.transform, P("Naboo").transform);
+		Wait(1.5f);
+		Assert.Equal(home.shipsJedi.Count + "/10", Play.Shows(home.planetUI));
+		Assert.NotEqual("6/10", Play.Shows(home.planetUI));
+	}
+
+	[Fact]
+	public void DrumstickCheatDressesTheAsteroids () {
+		Start("CheatScreen");
+		Wait(1);
+		foreach(int d in new[] { 1, 5, 4, 3 }) ClickElement("cheat-button-0" + d + ".png");
+		Assert.NotNull(Element("cheat-screens-cd.png"));
+		StartLevel("Jedi01", 1);
+		Renderer[] asteroids = GameObject.Find("Asteroids").GetComponentsInChildren<Renderer>();
+		Assert.Equal(0, Engine.exceptionCount);
+		Assert.Equal(new[] { "DrumStick-01", "DrumStick-02", "DrumStick-03", "DrumStick-04", "DrumStick-05" }, asteroids.Select(r => r.sharedMaterial.name));
+	}
+}
