@@ -79,6 +79,18 @@ public static class Play {
 			if(p.selectPlanetRenderer && p.selectPlanetRenderer.enabled) s.Append(" selected");
 			s.AppendLine();
 		}
+		Dictionary<string, int> flying = new Dictionary<string, int>();
+		foreach(Ship3D ship in Engine.FindAll<Ship3D>())
+			if(ship.gameObject.active && ship.currentWaypoint && ship.currentWaypoint.type != Waypoint.WaypointType.Rotation) Count(flying, ship.faction + " ships in flight");
+		foreach(ShipSprite ship in Engine.FindAll<ShipSprite>())
+			if(ship.gameObject.active && ship.currentWaypoint) Count(flying, "2D ships at " + (ship.currentWaypoint.GetPlanet() ? ship.currentWaypoint.GetPlanet().name : "a waypoint"));
+		foreach(KeyValuePair<string, int> kv in flying) s.AppendLine(kv.Key + ": " + kv.Value);
+		if(Shot.objectPoolActive.Count + Explosion.objectPoolActive.Count > 0)
+			s.AppendLine("shots " + Shot.objectPoolActive.Count + ", explosions " + Explosion.objectPoolActive.Count);
+		foreach(EnergyBarController e in Engine.FindAll<EnergyBarController>())
+			s.AppendLine("energy bars Jedi " + Lit(e.barsJedi) + "/10 DarkSide " + Lit(e.barsDarkSide) + "/10");
+		foreach(SpecialWepIndicator w in Engine.FindAll<SpecialWepIndicator>())
+			if(w.enabled) s.AppendLine("special charge " + w.chargeBar.transform.localScale.y.ToString("0.00") + (w.readyObj.renderer.enabled ? " ready" : ""));
 		GameObject rocks = GameObject.Find("Asteroids");
 		if(rocks) {
 			List<string> worn = new List<string>();
@@ -100,13 +112,25 @@ public static class Play {
 		return s.ToString();
 	}
 
+	static int Lit (GameObject[] bars) {
+		int lit = 0;
+		foreach(GameObject b in bars) if(b.renderer.enabled) lit++;
+		return lit;
+	}
+
+	static void Count (Dictionary<string, int> counts, string key) {
+		int n;
+		counts.TryGetValue(key, out n);
+		counts[key] = n + 1;
+	}
+
 	static void Line (StringBuilder s, string line) { if(line != null) s.AppendLine(line); }
 
 	// where a thing stands on screen, from the top left; null when it is off screen
 	static string Where (string what, Camera cam, Transform t) {
 		if(cam == null) return what;
 		Vector3 p = cam.WorldToScreenPoint(t.position);
-		if(p.z <= 0 || p.x < 0 || p.x > UnityEngine.Screen.width || p.y < 0 || p.y > UnityEngine.Screen.height) return null;
+		if(p.z < 0 || p.x < 0 || p.x > UnityEngine.Screen.width || p.y < 0 || p.y > UnityEngine.Screen.height) return null;
 		return string.Format("{0} at {1:0},{2:0}", what, p.x, UnityEngine.Screen.height - p.y);
 	}
 

@@ -83,7 +83,6 @@ public class UIToolkit : MonoBehaviour {
 		}
 
 		Vector2 p = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
-		if(!Live(hovered)) hovered = null;
 		if(!Live(pressed)) pressed = null;
 		UIButton top = ButtonAt(p);
 		if(top != hovered) {

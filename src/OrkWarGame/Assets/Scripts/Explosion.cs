@@ -54,7 +54,9 @@ public class Explosion : MonoBehaviour {
 		if(animation != null) animation.Play();
 		CancelInvoke("Done");
 		Invoke("Done", length);
-		AudioHelper.GetRandomClipAndPlay(AudioHelper.AudioType.Explosion, transform.position);
+		//Sounds once the scene has set up its audio (a test scene may not)
+		if(AudioHelper.explosionEffects != null)
+			AudioHelper.GetRandomClipAndPlay(AudioHelper.AudioType.Explosion, transform.position);
 	}
 	
 	void Done() {

@@ -278,11 +278,11 @@ public class ShipSprite : MonoBehaviour {
 			
 			if(orbitingPlanet)
 			{
-				spriteAnim.play((frameCurrent + (int)ship + 20).ToString());
+				spriteAnim.play((frameCurrent + 20).ToString());
 			}
 			else
 			{
-				spriteAnim.play((frameCurrent + (int)ship).ToString());
+				spriteAnim.play(frameCurrent.ToString());
 			}
 		
 	}
