@@ -27,17 +27,21 @@ public abstract class GameTest : IDisposable {
 		LevelSelectUI.loading = LevelTransition.loading = false;
 		GameUI.advertWaitLevels = 2;
 		CheatHelper.drumsticks = false;
-		Ship3D.Clear();
-		Shot.Clear();
-		Explosion.Clear();
-		MiniFig.miniFigDict.Clear();
-		StudPile.studPiles.Clear();
 		Playtomic.calls.Clear();
 	}
 
 	public void Dispose () { File.Delete(prefs); }
 
-	protected void Start (string scene) { Play.Start(scene, prefs); }
+	// a scene left as the game leaves one (GameUI.ResetGame), then the next
+	protected void Start (string scene) {
+		Ship3D.Clear();
+		Shot.Clear();
+		Explosion.Clear();
+		ShipSprite.Clear();
+		MiniFig.miniFigDict.Clear();
+		StudPile.studPiles.Clear();
+		Play.Start(scene, prefs);
+	}
 	protected void Wait (float seconds) { Play.Wait(seconds); }
 	protected void Click (float x, float y) { Play.Click(x, y); }
 

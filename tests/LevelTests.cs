@@ -21,6 +21,27 @@ public class LevelTests : GameTest {
 	}
 
 	protected void StopAI () { Find<EnemyAIBasic>(a => true).CancelInvoke(); }
+
+	protected void WaitFor (System.Func<bool> done, float seconds) {
+		for(float t = 0; t < seconds && !done(); t += 0.1f) Wait(0.1f);
+		Assert.True(done());
+	}
+
+	// the player takes Naboo, then Mustafar, whose ships are shot down as they come
+	protected void Win () {
+		StopAI();
+		Planet naboo = P("Naboo"), mustafar = P("Mustafar");
+		bool jedi = InputHelper.inputFaction == ShipSprite.Faction.Jedi;
+		Drag(P("Tatooine").transform, naboo.transform);
+		WaitFor(() => naboo.studPile.faction == InputHelper.inputFaction && naboo.ships.Count > 1, 20);
+		Drag(naboo.transform, mustafar.transform);
+		WaitFor(() => ShootDown(jedi ? mustafar.shipsDarkSide : mustafar.shipsJedi) && GameUI.finished, 30);
+	}
+
+	protected static bool ShootDown (System.Collections.Generic.List<Ship3D> ships) {
+		foreach(Ship3D ship in ships.ToArray()) ship.Explode();
+		return true;
+	}
 }
 
 public class PlayingTests : LevelTests {
@@ -68,8 +89,7 @@ public class PlayingTests : LevelTests {
 		StopAI();
 		Planet naboo = P("Naboo"), mustafar = P("Mustafar");
 		Drag(P("Tatooine").transform, naboo.transform);
-		Wait(7);
-		Assert.Equal(ShipSprite.Faction.Jedi, naboo.faction);
+		WaitFor(() => naboo.faction == ShipSprite.Faction.Jedi, 10);
 		Wait(4);
 		Assert.Equal(ShipSprite.Faction.Jedi, naboo.studPile.faction);
 		Assert.Equal(7, naboo.studPile.index);
@@ -78,14 +98,13 @@ public class PlayingTests : LevelTests {
 		Assert.True(naboo.shipsJedi.Count > ships);
 
 		Drag(naboo.transform, mustafar.transform);
-		for(int i = 0; i < 300 && mustafar.shipsJedi.Count == 0; i++) Wait(0.1f);
-		foreach(Ship3D dark in mustafar.shipsDarkSide.ToArray()) dark.Explode();
-		Wait(4);
-		Assert.Equal(ShipSprite.Faction.Jedi, mustafar.faction);
-		Assert.Equal(ShipSprite.Faction.Jedi, mustafar.studPile.faction);
+		WaitFor(() => ShootDown(mustafar.shipsDarkSide) && mustafar.faction == ShipSprite.Faction.Jedi, 20);
+		Wait(1);
+		Assert.Equal(ShipSprite.Faction.DarkSide, mustafar.studPile.faction);
 		Assert.InRange(mustafar.studPile.index, 1, 6);
-		Wait(6);
-		Assert.Equal(7, mustafar.studPile.index);
+		WaitFor(() => mustafar.studPile.faction == ShipSprite.Faction.Jedi, 3);
+		Assert.InRange(mustafar.studPile.index, 0, 1);
+		WaitFor(() => mustafar.studPile.index == 7, 10);
 		Assert.Equal(0, Engine.exceptionCount);
 	}
 
