@@ -69,6 +69,8 @@ public static class Play {
 			Rect r = e.rect;
 			s.AppendLine(string.Format("{0} {1} at {2:0},{3:0} size {4:0}x{5:0} alpha {6:0.00}", kind, e is UITextInstance ? "\"" + e.name + "\"" : e.name, r.x, r.y, r.width, r.height, e.alpha));
 		}
+		foreach(GreyFade fade in Engine.FindAll<GreyFade>())
+			if(fade.renderer.enabled && fade.renderer.material.color.a > 0) s.AppendLine("overlay " + fade.name + " alpha " + fade.renderer.material.color.a.ToString("0.00"));
 		Camera cam = Camera.main;
 		foreach(Planet p in Engine.FindAll<Planet>()) {
 			if(Where("", cam, p.transform) == null) continue;
@@ -85,8 +87,9 @@ public static class Play {
 		foreach(ShipSprite ship in Engine.FindAll<ShipSprite>())
 			if(ship.gameObject.active && ship.currentWaypoint) Count(flying, "2D ships at " + (ship.currentWaypoint.GetPlanet() ? ship.currentWaypoint.GetPlanet().name : "a waypoint"));
 		foreach(KeyValuePair<string, int> kv in flying) s.AppendLine(kv.Key + ": " + kv.Value);
-		if(Shot.objectPoolActive.Count + Explosion.objectPoolActive.Count > 0)
-			s.AppendLine("shots " + Shot.objectPoolActive.Count + ", explosions " + Explosion.objectPoolActive.Count);
+		int blasts = 0;
+		foreach(Explosion e in Engine.FindAll<Explosion>()) if(e.exploding) blasts++;
+		if(Shot.objectPoolActive.Count + blasts > 0) s.AppendLine("shots " + Shot.objectPoolActive.Count + ", explosions " + blasts);
 		foreach(EnergyBarController e in Engine.FindAll<EnergyBarController>())
 			s.AppendLine("energy bars Jedi " + Lit(e.barsJedi) + "/10 DarkSide " + Lit(e.barsDarkSide) + "/10");
 		foreach(SpecialWepIndicator w in Engine.FindAll<SpecialWepIndicator>())
