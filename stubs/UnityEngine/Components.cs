@@ -61,7 +61,6 @@ namespace UnityEngine {
 
 	public class Light : Behaviour {
 		public float intensity = 1;
-		public Color color = Color.white;
 	}
 
 	public class Collider : Component {
@@ -211,7 +210,6 @@ namespace UnityEngine {
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
 		public Material () { }
-		public Material (Shader shader) { this.shader = shader; }
 		public Material (Material source) {
 			name = source.name;
 			color = source.color;
@@ -224,7 +222,6 @@ namespace UnityEngine {
 		public void SetTextureOffset (string property, Vector2 offset) { mainTextureOffset = offset; }
 		public void SetTextureScale (string property, Vector2 scale) { mainTextureScale = scale; }
 		public void SetFloat (string property, float value) { floats[property] = value; }
-		public float GetFloat (string property) { float v; return floats.TryGetValue(property, out v) ? v : 0; }
 	}
 
 	public class Renderer : Component {

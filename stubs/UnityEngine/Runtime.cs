@@ -15,7 +15,6 @@ namespace UnityEngine {
 		public static float timeScale = 1;
 		public static float fixedDeltaTime = 0.02f;
 		public static float timeSinceLevelLoad { get; internal set; }
-		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
 
 		internal static void Advance (float dt) {
@@ -23,18 +22,17 @@ namespace UnityEngine {
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 			timeSinceLevelLoad += deltaTime;
-			realtimeSinceStartup += dt;
 			frameCount++;
 		}
 
 		internal static void Reset () {
-			deltaTime = unscaledDeltaTime = time = timeSinceLevelLoad = realtimeSinceStartup = 0;
+			deltaTime = unscaledDeltaTime = time = timeSinceLevelLoad = 0;
 			frameCount = 0;
 			timeScale = 1;
 		}
 	}
 
-	public enum KeyCode { None = 0, Return = 13, Escape = 27, Space = 32 }
+	public enum KeyCode { None = 0, Space = 32 }
 
 	public static class Input {
 		internal static bool[] down = new bool[3], up = new bool[3];
