@@ -79,6 +79,7 @@ public static class Play {
 			if(p.studPile) s.AppendFormat(" pile {0} {1}", p.studPile.faction, p.studPile.index);
 			if(p.planetUI) s.Append(" shows " + Shows(p.planetUI));
 			if(p.selectPlanetRenderer && p.selectPlanetRenderer.enabled) s.Append(" selected");
+			if(p.attackBeam && p.attackBeam.transform.localScale.y > 0) s.Append(" beam " + p.attackBeam.GetComponentInChildren<Renderer>().material.name);
 			s.AppendLine();
 		}
 		Dictionary<string, int> flying = new Dictionary<string, int>();
