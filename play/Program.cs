@@ -112,6 +112,10 @@ public static class Play {
 			Line(s, Where("side " + g.faction + " progress " + g.progress.ToString("0.00"), cam, g.transform));
 		foreach(HighlightBoxUI box in Engine.FindAll<HighlightBoxUI>())
 			if(box.renderer.enabled) Line(s, Where("selection box", cam, box.transform));
+		List<string> sounds = new List<string>();
+		foreach(AudioSource a in Engine.FindAll<AudioSource>())
+			if(a.isPlaying && a.name == "One shot audio") sounds.Add(a.clip.name);
+		if(sounds.Count > 0) s.AppendLine("sounds " + string.Join(",", sounds));
 		s.AppendLine("pointer " + (CursorUI.hovering ? "hover" : "arrow"));
 		return s.ToString();
 	}

@@ -13,12 +13,12 @@ public class MiniFig : MonoBehaviour {
 	[HideInInspector]
 	public Planet currentPlanet;
 	
-	void Awake() {
+	void Awake () {
 		gameObject.name = gameObject.name.Replace("(Clone)", "");
 		miniFigDict[faction] = this;
 	}
 	
-	public void PlayAnimation(AnimationTypes type) {
+	public void PlayAnimation (AnimationTypes type) {
 		animation.CrossFade(type.ToString());
 	}
 }

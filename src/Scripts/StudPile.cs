@@ -25,12 +25,12 @@ public class StudPile : MonoBehaviour {
 	float blockTimer;
 	float productionAnimEnd;
 	
-	void Awake() {
+	void Awake () {
 		studPiles.Add(this);
 		UpdateBlocks();
 	}
 	
-	void Update() {
+	void Update () {
 		if(planet == null) return;
 		
 		if(planet.faction != faction) {
@@ -59,7 +59,7 @@ public class StudPile : MonoBehaviour {
 		}
 	}
 	
-	int BuildingShips() {
+	int BuildingShips () {
 		switch(faction) {
 		case ShipSprite.Faction.Jedi:
 			return planet.shipsJedi.Count;
@@ -71,32 +71,32 @@ public class StudPile : MonoBehaviour {
 		return 0;
 	}
 	
-	public void ApplyFaction(ShipSprite.Faction newFaction) {
+	public void ApplyFaction (ShipSprite.Faction newFaction) {
 		faction = newFaction;
 		blockTimer = blockBuildTime;
 		UpdateBlocks();
 	}
 	
-	public void SetToFull() {
+	public void SetToFull () {
 		index = fullIndex;
 		UpdateBlocks();
 	}
 	
-	public void AddShipBlock() {
+	public void AddShipBlock () {
 		if(index >= fullIndex || (planet != null && planet.faction != faction)) return;
 		index++;
 		UpdateBlocks();
 		AudioHelper.GetRandomClipAndPlay(AudioHelper.AudioType.LegoBuild, transform.position);
 	}
 	
-	public bool PlayShipProductionAnim() {
+	public bool PlayShipProductionAnim () {
 		if(index < fullIndex || Time.time < productionAnimEnd) return false;
 		productionAnimEnd = Time.time + productionAnimTime;
 		AudioHelper.GetRandomClipAndPlay(AudioHelper.AudioType.TowerOpen, transform.position);
 		return true;
 	}
 	
-	void UpdateBlocks() {
+	void UpdateBlocks () {
 		if(blocks == null) return;
 		for(int i = 0; i < blocks.Length; i++) {
 			blocks[i].renderer.enabled = i < index;

@@ -17,15 +17,15 @@ public class Waypoint : MonoBehaviour {
 	public bool dangerous = false;
 	public float blackHoleRange = 2f;
 	
-	public Planet GetPlanet() {
+	public Planet GetPlanet () {
 		return planet;
 	}
 	
-	public Waypoint GetNextWaypoint() {
+	public Waypoint GetNextWaypoint () {
 		return nextWaypoint;
 	}
 	
-	public void CheckForBlackHoles() {
+	public void CheckForBlackHoles () {
 		GameObject blackHole = GameObject.Find("BlackHole");
 		if(blackHole == null) return;
 		
@@ -36,16 +36,16 @@ public class Waypoint : MonoBehaviour {
 		}
 	}
 	
-	public List<Planet> GetConnectedPlanets() {
+	public List<Planet> GetConnectedPlanets () {
 		return ConnectedPlanets(false);
 	}
 	
-	public List<Planet> GetConnectedPlanetsWithoutDanger() {
+	public List<Planet> GetConnectedPlanetsWithoutDanger () {
 		return ConnectedPlanets(true);
 	}
 	
 	//Planets one hop away: reached through default waypoints only
-	List<Planet> ConnectedPlanets(bool avoidDanger) {
+	List<Planet> ConnectedPlanets (bool avoidDanger) {
 		List<Planet> planets = new List<Planet>();
 		List<Waypoint> visited = new List<Waypoint>{this};
 		Queue<Waypoint> open = new Queue<Waypoint>();
@@ -66,7 +66,7 @@ public class Waypoint : MonoBehaviour {
 	}
 	
 	//Shortest route to the target: the nearest waypoint on top, the target at the bottom
-	public Stack<Waypoint> GetPathWaypoint(Waypoint target) {
+	public Stack<Waypoint> GetPathWaypoint (Waypoint target) {
 		Stack<Waypoint> path = new Stack<Waypoint>();
 		List<Waypoint> route = Route(target);
 		for(int i = route.Count - 1; i > 0; i--) {
@@ -77,7 +77,7 @@ public class Waypoint : MonoBehaviour {
 	}
 	
 	//The planets on the route to the target: the first planet on the way on top
-	public Stack<Waypoint> GetPathWaypointIncludingPlanets(Waypoint target) {
+	public Stack<Waypoint> GetPathWaypointIncludingPlanets (Waypoint target) {
 		Stack<Waypoint> path = new Stack<Waypoint>();
 		List<Waypoint> route = Route(target);
 		for(int i = route.Count - 1; i > 0; i--) {
@@ -88,7 +88,7 @@ public class Waypoint : MonoBehaviour {
 	}
 	
 	//Dijkstra over the linked waypoints; the route starts here and ends at the target, or is empty
-	List<Waypoint> Route(Waypoint target) {
+	List<Waypoint> Route (Waypoint target) {
 		Dictionary<Waypoint, float> dist = new Dictionary<Waypoint, float>();
 		Dictionary<Waypoint, Waypoint> from = new Dictionary<Waypoint, Waypoint>();
 		List<Waypoint> open = new List<Waypoint>{this};

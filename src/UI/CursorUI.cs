@@ -10,15 +10,15 @@ public class CursorUI : MonoBehaviour {
 		get { return overButton || frameShown == Time.frameCount; }
 	}
 	
-	public static void Show() {
+	public static void Show () {
 		overButton = true;
 	}
 	
-	public static void Hide() {
+	public static void Hide () {
 		overButton = false;
 	}
 	
-	public static void ShowFrame() {
+	public static void ShowFrame () {
 		frameShown = Time.frameCount;
 	}
 }

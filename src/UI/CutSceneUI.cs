@@ -7,17 +7,17 @@ public class CutSceneUI : MonoBehaviour {
 	public float length = 6;
 	bool leaving = false;
 	
-	void Start() {
+	void Start () {
 		fade.ShowObj();
 		fade.StartFadeOutObj();
 		Invoke("FadeOut", length);
 	}
 	
-	void Update() {
+	void Update () {
 		if(Input.GetMouseButtonDown(0)) FadeOut();
 	}
 	
-	void FadeOut() {
+	void FadeOut () {
 		if(leaving) return;
 		leaving = true;
 		CancelInvoke("FadeOut");
@@ -25,7 +25,7 @@ public class CutSceneUI : MonoBehaviour {
 		Invoke("LoadSelectedLevel", 1);
 	}
 	
-	void LoadSelectedLevel() {
+	void LoadSelectedLevel () {
 		Debug.Log("Loading " + LevelSelectUI.selectedLevel);
 		Application.LoadLevel(LevelSelectUI.selectedLevel);
 	}

@@ -7,26 +7,26 @@ public class HighlightBoxUI : MonoBehaviour {
 	
 	public Vector3 offscreen = new Vector3(50, 0, 0);
 	
-	void Awake() {
+	void Awake () {
 		box = this;
 		Hide();
 	}
 	
-	public static void UpdateSizeStatic(Vector3 topLeft, Vector3 bottomRight) {
+	public static void UpdateSizeStatic (Vector3 topLeft, Vector3 bottomRight) {
 		if(box != null) box.UpdateSize(topLeft, bottomRight);
 	}
 	
-	public static void HideOffscreen() {
+	public static void HideOffscreen () {
 		if(box != null) box.Hide();
 	}
 	
-	public void UpdateSize(Vector3 topLeft, Vector3 bottomRight) {
+	public void UpdateSize (Vector3 topLeft, Vector3 bottomRight) {
 		transform.position = (topLeft + bottomRight) * 0.5f;
 		transform.localScale = new Vector3(1, Mathf.Abs(topLeft.y - bottomRight.y), Mathf.Abs(topLeft.z - bottomRight.z));
 		renderer.enabled = true;
 	}
 	
-	void Hide() {
+	void Hide () {
 		transform.position = offscreen;
 		transform.localScale = Vector3.zero;
 		renderer.enabled = false;

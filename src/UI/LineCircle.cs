@@ -15,7 +15,7 @@ public class LineCircle : MonoBehaviour {
 	
 	LineRenderer lineRenderer;
 	
-	public void SetUp() {
+	public void SetUp () {
 		lineRenderer = GetComponent<LineRenderer>();
 		if(lineRenderer == null) lineRenderer = gameObject.AddComponent<LineRenderer>();
 		
@@ -27,7 +27,7 @@ public class LineCircle : MonoBehaviour {
 		UpdateCircle();
 	}
 	
-	public void UpdateCircle() {
+	public void UpdateCircle () {
 		int segments = Mathf.Clamp(Mathf.FloorToInt(endSegment), 0, lengthOfLineRenderer);
 		lineRenderer.SetVertexCount(segments);
 		for(int i = 0; i < segments; i++) {

@@ -9,18 +9,18 @@ public class SpecialWepIndicator : MonoBehaviour {
 	public GameObject chargeBar;
 	public GameObject readyObj;
 	
-	void Awake() {
+	void Awake () {
 		indicator = this;
 		charge = 0;
 	}
 	
-	void Update() {
+	void Update () {
 		charge = Mathf.Clamp01(charge);
 		chargeBar.transform.localScale = new Vector3(1, charge, 1);
 		readyObj.renderer.enabled = charge >= 1;
 	}
 	
-	public static void HideSpecialGameOver() {
+	public static void HideSpecialGameOver () {
 		if(indicator == null) return;
 		foreach(Renderer r in indicator.GetComponentsInChildren<Renderer>()) {
 			r.enabled = false;

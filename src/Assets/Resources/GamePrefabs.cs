@@ -9,7 +9,7 @@ public static class GamePrefabs {
 	static readonly string[] factions = { "Jedi", "DarkSide" };
 	static readonly string[] circleNames = { "AnakinKid", "AnakinAdult", "GoldLeader", "DarthMaul", "DarthVader", "ObiWan" };
 	
-	public static void Register() {
+	public static void Register () {
 		foreach(string path in MaterialPaths()) Engine.RegisterResource(path, () => new Material());
 		foreach(string path in SoundPaths()) Engine.RegisterResource(path, () => new AudioClip());
 		Engine.RegisterResource("spacer", () => new Texture2D());
@@ -53,7 +53,7 @@ public static class GamePrefabs {
 		}
 	}
 	
-	static IEnumerable<string> MaterialPaths() {
+	static IEnumerable<string> MaterialPaths () {
 		foreach(string f in new string[] { "Jedi", "DarkSide", "Other", "None" }) {
 			yield return "Capture/selection-arrow-" + f;
 			yield return "Capture/SelectRing" + f;
@@ -67,7 +67,7 @@ public static class GamePrefabs {
 		for(int i = 1; i <= 5; i++) yield return "Asteroids/DrumStickMats/DrumStick-0" + i;
 	}
 	
-	static IEnumerable<string> SoundPaths() {
+	static IEnumerable<string> SoundPaths () {
 		for(int i = 1; i <= 4; i++) {
 			yield return "Audio/SoundEffectsUI/ButtonDown" + i;
 			yield return "Audio/SoundEffectsUI/Invalid" + i;
@@ -87,7 +87,7 @@ public static class GamePrefabs {
 	}
 	
 	//An object with a renderer, placed locally under its parent
-	public static GameObject Shape(string name, GameObject parent, Vector3 localPosition) {
+	public static GameObject Shape (string name, GameObject parent, Vector3 localPosition) {
 		GameObject go = new GameObject(name);
 		go.AddComponent<Renderer>();
 		if(parent != null) go.transform.parent = parent.transform;
@@ -95,7 +95,7 @@ public static class GamePrefabs {
 		return go;
 	}
 	
-	static GameObject Fade(string name, float lerpTo, bool addToStatic) {
+	static GameObject Fade (string name, float lerpTo, bool addToStatic) {
 		GameObject go = Shape(name, null, Vector3.zero);
 		go.transform.localScale = new Vector3(1, 20, 30);
 		go.renderer.material.color = new Color(0, 0, 0, 0);
@@ -105,7 +105,7 @@ public static class GamePrefabs {
 		return go;
 	}
 	
-	static GameObject SelectionBox() {
+	static GameObject SelectionBox () {
 		GameObject go = new GameObject("SelectionBox");
 		go.transform.localScale = Vector3.zero;
 		go.AddComponent<BoxCollider>().isTrigger = true;
@@ -113,7 +113,7 @@ public static class GamePrefabs {
 		return go;
 	}
 	
-	static GameObject ArrowHighlight() {
+	static GameObject ArrowHighlight () {
 		GameObject go = new GameObject("ArrowHighlight");
 		ArrowHighlight arrows = go.AddComponent<ArrowHighlight>();
 		arrows.midPoint = new GameObject("midPoint");
@@ -126,7 +126,7 @@ public static class GamePrefabs {
 		return go;
 	}
 	
-	static GameObject BottomUI(string name) {
+	static GameObject BottomUI (string name) {
 		GameObject go = new GameObject(name);
 		go.transform.position = new Vector3(-1, -4.3f, 0);
 		GameObject left = new GameObject("leftPlayer");
@@ -151,7 +151,7 @@ public static class GamePrefabs {
 		return go;
 	}
 	
-	static GameObject PlanetPosHelper() {
+	static GameObject PlanetPosHelper () {
 		GameObject go = new GameObject("PlanetPosHelper");
 		Shape("Top", go, new Vector3(0, 0.6f, 0));
 		Shape("Left", go, new Vector3(0, 0, 0.6f));
@@ -160,7 +160,7 @@ public static class GamePrefabs {
 	}
 	
 	//The orbit ring: twelve waypoints round a planet, each leading to the next
-	static GameObject Rotation() {
+	static GameObject Rotation () {
 		GameObject go = new GameObject("rotation");
 		Waypoint[] ring = new Waypoint[12];
 		for(int i = 0; i < 12; i++) {
@@ -177,7 +177,7 @@ public static class GamePrefabs {
 		return go;
 	}
 	
-	static GameObject StudPile() {
+	static GameObject StudPile () {
 		GameObject go = new GameObject("studPile");
 		StudPile pile = go.AddComponent<StudPile>();
 		pile.blocks = new GameObject[global::StudPile.fullIndex];
@@ -188,7 +188,7 @@ public static class GamePrefabs {
 	}
 	
 	//A ship with a body for each ShipType; each has its guns and a thruster
-	static GameObject Ship3D() {
+	static GameObject Ship3D () {
 		GameObject go = new GameObject("Ship3D");
 		go.transform.localScale = Vector3.one * 0.12f;
 		Ship3D ship = go.AddComponent<Ship3D>();
@@ -208,7 +208,7 @@ public static class GamePrefabs {
 		return go;
 	}
 	
-	static GameObject PlanetUI() {
+	static GameObject PlanetUI () {
 		GameObject go = new GameObject("PlanetUI");
 		PlanetUI ui = go.AddComponent<PlanetUI>();
 		ui.numBgGo = Shape("numBg", go, Vector3.zero);
@@ -221,13 +221,13 @@ public static class GamePrefabs {
 		return go;
 	}
 	
-	static GameObject Beam(string name) {
+	static GameObject Beam (string name) {
 		GameObject go = new GameObject(name);
 		Shape("beam", go, new Vector3(0, 0.5f, 0));
 		return go;
 	}
 	
-	static Animation Animated(GameObject go, params string[] clips) {
+	static Animation Animated (GameObject go, params string[] clips) {
 		Animation anim = go.AddComponent<Animation>();
 		foreach(string clip in clips) {
 			AnimationClip c = new AnimationClip();
@@ -237,14 +237,14 @@ public static class GamePrefabs {
 		return anim;
 	}
 	
-	static GameObject MiniFig(string name, ShipSprite.Faction faction) {
+	static GameObject MiniFig (string name, ShipSprite.Faction faction) {
 		GameObject go = Shape(name, null, Vector3.zero);
 		Animated(go, "idle", "attack", "win", "lose");
 		go.AddComponent<MiniFig>().faction = faction;
 		return go;
 	}
 	
-	static GameObject MinifigCircle(string name) {
+	static GameObject MinifigCircle (string name) {
 		GameObject go = Shape(name, null, Vector3.zero);
 		MinifigCircleUI circle = go.AddComponent<MinifigCircleUI>();
 		circle.minifig = Shape("minifig", go, new Vector3(-0.1f, 0, 0));

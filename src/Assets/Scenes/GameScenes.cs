@@ -8,7 +8,7 @@ public static class GameScenes {
 	
 	static readonly string[] factions = { "Jedi", "DarkSide" };
 	
-	public static void Register() {
+	public static void Register () {
 		GamePrefabs.Register();
 		Engine.RegisterScene("preloader", Preloader);
 		Engine.RegisterScene("menus", Menus);
@@ -36,20 +36,20 @@ public static class GameScenes {
 		Engine.RegisterScene("TestUI", TestUIScene);
 	}
 	
-	static GameObject Shape(string name, Vector3 position, float scale) {
+	static GameObject Shape (string name, Vector3 position, float scale) {
 		GameObject go = GamePrefabs.Shape(name, null, position);
 		go.transform.localScale = Vector3.one * scale;
 		return go;
 	}
 	
-	static GameObject Place(string prefab, Vector3 position) {
+	static GameObject Place (string prefab, Vector3 position) {
 		GameObject go = UnityEngine.Object.Instantiate(Resources.Load(prefab)) as GameObject;
 		go.transform.position = position;
 		return go;
 	}
 	
 	//Cameras look along +x: screen right is -z, screen up is +y
-	static Camera MainCamera(Vector3 position, bool orthographic) {
+	static Camera MainCamera (Vector3 position, bool orthographic) {
 		Camera cam = new GameObject("Main Camera").AddComponent<Camera>();
 		cam.transform.position = position;
 		cam.transform.rotation = Quaternion.LookRotation(Vector3.right);
@@ -57,22 +57,22 @@ public static class GameScenes {
 		return cam;
 	}
 	
-	static void Cameras() {
+	static void Cameras () {
 		new GameObject("Overlay Camera").AddComponent<Camera>().depth = 1;
 		new GameObject("Skybox Camera").AddComponent<Camera>().gameObject.AddComponent<RotateSkyBoxCam>();
 	}
 	
-	static Light Light(GameObject parent) {
+	static Light Light (GameObject parent) {
 		Light light = new GameObject("Light").AddComponent<Light>();
 		light.transform.parent = parent.transform;
 		return light;
 	}
 	
-	static ShipSprite.Faction Other(ShipSprite.Faction faction) {
+	static ShipSprite.Faction Other (ShipSprite.Faction faction) {
 		return faction == ShipSprite.Faction.Jedi ? ShipSprite.Faction.DarkSide : ShipSprite.Faction.Jedi;
 	}
 	
-	static void Preloader() {
+	static void Preloader () {
 		MainCamera(new Vector3(-10, 0, 0), false);
 		Preloader preloader = new GameObject("Preloader").AddComponent<Preloader>();
 		preloader.renderersToFade = new Renderer[] { Shape("loading-logo", Vector3.zero, 1).renderer };
@@ -83,7 +83,7 @@ public static class GameScenes {
 	}
 	
 	//The menus: title, faction select and options; the cheat screen when loaded as "CheatScreen"
-	static void Menus() {
+	static void Menus () {
 		new GameObject("UIToolkit").AddComponent<UIToolkit>();
 		new GameObject("UIToolkitBG").AddComponent<UIToolkit>();
 		MainCamera(new Vector3(-10, 0, 0), false);
@@ -108,7 +108,7 @@ public static class GameScenes {
 		sides.selectableChunks = new GameObject[] { Chunk(ShipSprite.Faction.Jedi, 3), Chunk(ShipSprite.Faction.DarkSide, -3) };
 	}
 	
-	static GameObject Chunk(ShipSprite.Faction faction, float z) {
+	static GameObject Chunk (ShipSprite.Faction faction, float z) {
 		GameObject chunk = Shape("chunk" + faction, new Vector3(0, 0, z), 4);
 		chunk.AddComponent<BoxCollider>();
 		chunk.AddComponent<LineCircle>().radiusModifier = 2.5f;
@@ -117,7 +117,7 @@ public static class GameScenes {
 	}
 	
 	//The map of the 23 levels, for the level select or the transition between levels
-	static void Map(bool transition) {
+	static void Map (bool transition) {
 		new GameObject("OptionsScreensUI").AddComponent<OptionsScreensUI>();
 		Camera cam = MainCamera(new Vector3(-12, 0, 0), false);
 		Light(cam.gameObject);
@@ -152,7 +152,7 @@ public static class GameScenes {
 		new GameObject("ShipLevelSelectBg").AddComponent<ShipLevelSelectBg>();
 	}
 	
-	static void CutScene() {
+	static void CutScene () {
 		MainCamera(new Vector3(-10, 0, 0), false);
 		CutSceneUI cut = new GameObject("CutSceneUI").AddComponent<CutSceneUI>();
 		cut.fade = Place("BlackOut", new Vector3(-2, 0, 0)).GetComponent<GreyFade>();
@@ -174,7 +174,7 @@ public static class GameScenes {
 	
 	//The plain layout of a level: the player's home on the left, the enemy's on the right,
 	//three planets between, linked through waypoints
-	static List<Planet> Layout(ShipSprite.Faction player, bool minifigs) {
+	static List<Planet> Layout (ShipSprite.Faction player, bool minifigs) {
 		Camera cam = MainCamera(new Vector3(-6, 0, 0), true);
 		Cameras();
 		new GameObject("OptionsScreensUI").AddComponent<OptionsScreensUI>();
@@ -212,7 +212,7 @@ public static class GameScenes {
 		return planets;
 	}
 	
-	static Planet Planet(string name, Vector3 position, ShipSprite.Faction faction, string minifig) {
+	static Planet Planet (string name, Vector3 position, ShipSprite.Faction faction, string minifig) {
 		GameObject go = Shape(name, position, 1.5f);
 		go.layer = LayerMask.NameToLayer("Planets");
 		go.AddComponent<SphereCollider>();
@@ -226,7 +226,7 @@ public static class GameScenes {
 	}
 	
 	//Planets are linked through a default waypoint halfway between them
-	static void Link(Planet a, Planet b) {
+	static void Link (Planet a, Planet b) {
 		Waypoint mid = new GameObject("waypoint-" + a.name + "-" + b.name).AddComponent<Waypoint>();
 		mid.transform.position = (a.transform.position + b.transform.position) * 0.5f;
 		Waypoint wa = a.GetComponent<Waypoint>(), wb = b.GetComponent<Waypoint>();
@@ -235,14 +235,14 @@ public static class GameScenes {
 		wb.connectedWaypoints = Append(wb.connectedWaypoints, mid);
 	}
 	
-	static Waypoint[] Append(Waypoint[] list, Waypoint w) {
+	static Waypoint[] Append (Waypoint[] list, Waypoint w) {
 		Waypoint[] longer = new Waypoint[list.Length + 1];
 		list.CopyTo(longer, 0);
 		longer[list.Length] = w;
 		return longer;
 	}
 	
-	static void Level(string faction, int number) {
+	static void Level (string faction, int number) {
 		ShipSprite.Faction named = (ShipSprite.Faction)Enum.Parse(typeof(ShipSprite.Faction), faction);
 		ShipSprite.Faction player = number > 20 ? Other(named) : named;
 		Layout(player, true);
@@ -255,7 +255,7 @@ public static class GameScenes {
 		Light(game);
 	}
 	
-	static void Tutorial(string faction, string level) {
+	static void Tutorial (string faction, string level) {
 		ShipSprite.Faction player = (ShipSprite.Faction)Enum.Parse(typeof(ShipSprite.Faction), faction);
 		GameObject tut = new GameObject("TutorialOne");
 		TutorialOne tutorial = tut.AddComponent<TutorialOne>();
@@ -274,7 +274,7 @@ public static class GameScenes {
 		tutorial.minifigEnemy = Shape(player == ShipSprite.Faction.Jedi ? "DarthMaul" : "AnakinKid", Vector3.zero, 1);
 	}
 	
-	static void Advert() {
+	static void Advert () {
 		MainCamera(new Vector3(-10, 0, 0), false);
 		new GameObject("OptionsScreensUI").AddComponent<OptionsScreensUI>();
 		AA2UI advert = new GameObject("AA2UI").AddComponent<AA2UI>();
@@ -284,7 +284,7 @@ public static class GameScenes {
 		advert.expArray2 = Explosions(2, 1);
 	}
 	
-	static Explosion[] Explosions(int count, float y) {
+	static Explosion[] Explosions (int count, float y) {
 		Explosion[] blasts = new Explosion[count];
 		for(int i = 0; i < count; i++) {
 			blasts[i] = Shape("explosion", new Vector3(-2, y, i - 1), 1).AddComponent<Explosion>();
@@ -293,7 +293,7 @@ public static class GameScenes {
 		return blasts;
 	}
 	
-	static void Rate() {
+	static void Rate () {
 		MainCamera(new Vector3(-10, 0, 0), false);
 		GameObject rate = new GameObject("RateUI");
 		rate.AddComponent<LineCircle>();
@@ -302,7 +302,7 @@ public static class GameScenes {
 		new GameObject("circlePos02").transform.position = new Vector3(0.5f, 3.3f, -3);
 	}
 	
-	static void TestUIScene() {
+	static void TestUIScene () {
 		MainCamera(new Vector3(-6, 0, 0), true);
 		new GameObject("TestUI").AddComponent<TestUI>();
 		string[] names = { "Feluica", "Kamino", "Dagobah", "Endor", "Yavin", "Bespin" };

@@ -9,11 +9,11 @@ public class GameProgressUI : MonoBehaviour {
 	
 	LineCircle lineCircle;
 	
-	void Start() {
+	void Start () {
 		UpdateCircle();
 	}
 	
-	public void UpdateCircle() {
+	public void UpdateCircle () {
 		if(lineCircle == null) {
 			lineCircle = GetComponent<LineCircle>();
 			lineCircle.lineType = faction == ShipSprite.Faction.Jedi ? LineCircle.LineType.Jedi : LineCircle.LineType.DarkSide;

@@ -11,7 +11,7 @@ public class HighlightCharacterUI : MonoBehaviour {
 	Vector3[] targets;
 	bool selectable = false;
 	
-	void Awake() {
+	void Awake () {
 		homePositions = new Vector3[selectableChunks.Length];
 		targets = new Vector3[selectableChunks.Length];
 		for(int i = 0; i < selectableChunks.Length; i++) {
@@ -21,7 +21,7 @@ public class HighlightCharacterUI : MonoBehaviour {
 		}
 	}
 	
-	public void TweenInChunks() {
+	public void TweenInChunks () {
 		for(int i = 0; i < selectableChunks.Length; i++) {
 			targets[i] = homePositions[i];
 			selectableChunks[i].GetComponent<GameProgressUI>().UpdateCircle();
@@ -29,14 +29,14 @@ public class HighlightCharacterUI : MonoBehaviour {
 		selectable = true;
 	}
 	
-	public void TweenOutChunks() {
+	public void TweenOutChunks () {
 		for(int i = 0; i < selectableChunks.Length; i++) {
 			targets[i] = homePositions[i] + hiddenOffset;
 		}
 		selectable = false;
 	}
 	
-	void Update() {
+	void Update () {
 		for(int i = 0; i < selectableChunks.Length; i++) {
 			selectableChunks[i].transform.position = Vector3.Lerp(selectableChunks[i].transform.position, targets[i], Time.deltaTime * tweenSpeed);
 		}
@@ -52,7 +52,7 @@ public class HighlightCharacterUI : MonoBehaviour {
 		}
 	}
 	
-	void PickSide(ShipSprite.Faction faction) {
+	void PickSide (ShipSprite.Faction faction) {
 		selectable = false;
 		InputHelper.inputFaction = faction;
 		SaveHelper.faction = faction;

@@ -13,7 +13,7 @@ public class Explosion : MonoBehaviour {
 	[HideInInspector]
 	public bool exploding;
 	
-	public static void CreatePool() {
+	public static void CreatePool () {
 		foreach(GameObject instance in objectPoolFree) {
 			Destroy(instance);
 		}
@@ -29,12 +29,12 @@ public class Explosion : MonoBehaviour {
 		}
 	}
 	
-	public static void Clear() {
+	public static void Clear () {
 		objectPoolFree = new List<GameObject>();
 		objectPoolActive = new List<GameObject>();
 	}
 	
-	public static GameObject GetFromPool(Vector3 pos, Quaternion rot, ShipSprite.Faction faction) {
+	public static GameObject GetFromPool (Vector3 pos, Quaternion rot, ShipSprite.Faction faction) {
 		if(objectPoolFree.Count == 0) return null;
 		GameObject go = objectPoolFree[0];
 		objectPoolFree.RemoveAt(0);
@@ -48,7 +48,7 @@ public class Explosion : MonoBehaviour {
 		return go;
 	}
 	
-	public void Explode() {
+	public void Explode () {
 		exploding = true;
 		Show(true);
 		if(animation != null) animation.Play();
@@ -59,7 +59,7 @@ public class Explosion : MonoBehaviour {
 			AudioHelper.GetRandomClipAndPlay(AudioHelper.AudioType.Explosion, transform.position);
 	}
 	
-	void Done() {
+	void Done () {
 		exploding = false;
 		Show(false);
 		if(objectPoolActive.Remove(gameObject)) {
@@ -68,7 +68,7 @@ public class Explosion : MonoBehaviour {
 		}
 	}
 	
-	void Show(bool show) {
+	void Show (bool show) {
 		foreach(Renderer r in GetComponentsInChildren<Renderer>()) {
 			r.enabled = show;
 		}

@@ -16,7 +16,7 @@ public class Shot : MonoBehaviour {
 	bool kill;
 	float speed;
 	
-	public static void CreatePool() {
+	public static void CreatePool () {
 		foreach(GameObject instance in objectPoolFree) {
 			Destroy(instance);
 		}
@@ -31,26 +31,26 @@ public class Shot : MonoBehaviour {
 		}
 	}
 	
-	public static void Clear() {
+	public static void Clear () {
 		objectPoolFree = new List<GameObject>();
 		objectPoolActive = new List<GameObject>();
 	}
 	
-	public static GameObject GetFromPool(Vector3 pos, Ship3D from, Ship3D target, bool kill, float speed) {
+	public static GameObject GetFromPool (Vector3 pos, Ship3D from, Ship3D target, bool kill, float speed) {
 		Shot shot = Take(pos, kill, speed);
 		if(shot == null) return null;
 		shot.target3D = target;
 		return shot.gameObject;
 	}
 	
-	public static GameObject GetFromPool(Vector3 pos, ShipSprite target, bool kill, float speed) {
+	public static GameObject GetFromPool (Vector3 pos, ShipSprite target, bool kill, float speed) {
 		Shot shot = Take(pos, kill, speed);
 		if(shot == null) return null;
 		shot.targetSprite = target;
 		return shot.gameObject;
 	}
 	
-	static Shot Take(Vector3 pos, bool kill, float speed) {
+	static Shot Take (Vector3 pos, bool kill, float speed) {
 		if(objectPoolFree.Count == 0) return null;
 		GameObject go = objectPoolFree[0];
 		objectPoolFree.RemoveAt(0);
@@ -65,7 +65,7 @@ public class Shot : MonoBehaviour {
 		return shot;
 	}
 	
-	void Update() {
+	void Update () {
 		Component target = target3D != null ? (Component)target3D : targetSprite;
 		if(target == null || !target.gameObject.active) {
 			ReturnToPool();
@@ -81,7 +81,7 @@ public class Shot : MonoBehaviour {
 		transform.rotation = Quaternion.LookRotation(to);
 	}
 	
-	void Arrive() {
+	void Arrive () {
 		if(kill) {
 			if(target3D != null && target3D.currentWaypoint != null) {
 				target3D.Explode();
@@ -93,7 +93,7 @@ public class Shot : MonoBehaviour {
 		ReturnToPool();
 	}
 	
-	void ReturnToPool() {
+	void ReturnToPool () {
 		gameObject.active = false;
 		objectPoolActive.Remove(gameObject);
 		if(!objectPoolFree.Contains(gameObject)) {
