@@ -58,9 +58,12 @@ namespace UnityEngine {
 
 		public static void RegisterResource (string path, Func<Object> build) { resourceBuilders[path] = build; }
 
-		internal static bool HasScene (string name) { return sceneBuilders.ContainsKey(name); }
+		internal static bool HasScene (string name) {
+			if(sceneBuilders.ContainsKey(name)) return true;
+			Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
+			return false;
+		}
 		internal static string SceneName (int index) { return index >= 0 && index < sceneOrder.Count ? sceneOrder[index] : null; }
-		internal static int SceneIndex (string name) { return sceneOrder.IndexOf(name); }
 
 		internal static Object LoadResource (string path) {
 			Object cached;
@@ -77,13 +80,7 @@ namespace UnityEngine {
 
 		// ---- state ----
 		public static void Reset () {
-			foreach(GameObject go in objects) DestroyNow(go);
-			objects = new List<GameObject>();
-			components = new List<Component>();
-			invokes = new List<InvokeEntry>();
-			coroutines = new List<Coroutine>();
-			pendingDestroys = new List<KeyValuePair<Object, float>>();
-			touching = new HashSet<Tuple<Collider, Collider>>();
+			ClearScene();
 			resourceCache.Clear();
 			pendingLevel = null;
 			building = false;
@@ -95,8 +92,18 @@ namespace UnityEngine {
 			buttonsBefore = new bool[3];
 			keysDown.Clear();
 			Application.loadedLevelName = "";
-			Application.loadedLevel = -1;
 			PlayerPrefs.Forget();
+		}
+
+		// the scene's objects go, and with them their invokes, coroutines and contacts
+		static void ClearScene () {
+			foreach(GameObject go in objects) DestroyNow(go);
+			objects = new List<GameObject>();
+			components = new List<Component>();
+			invokes = new List<InvokeEntry>();
+			coroutines = new List<Coroutine>();
+			pendingDestroys = new List<KeyValuePair<Object, float>>();
+			touching = new HashSet<Tuple<Collider, Collider>>();
 		}
 
 		public static IEnumerable<GameObject> SceneObjects () {
@@ -148,34 +155,19 @@ namespace UnityEngine {
 
 		// ---- scenes ----
 		public static void LoadScene (string name) {
-			Action build;
-			if(!sceneBuilders.TryGetValue(name, out build)) {
-				Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
-				return;
-			}
-			foreach(GameObject go in objects) DestroyNow(go);
-			objects = new List<GameObject>();
-			components = new List<Component>();
-			invokes = new List<InvokeEntry>();
-			coroutines = new List<Coroutine>();
-			pendingDestroys = new List<KeyValuePair<Object, float>>();
-			touching = new HashSet<Tuple<Collider, Collider>>();
+			if(!HasScene(name)) return;
+			ClearScene();
 			Application.loadedLevelName = name;
-			Application.loadedLevel = SceneIndex(name);
 			Time.timeSinceLevelLoad = 0;
 			building = true;
-			try { build(); }
+			try { sceneBuilders[name](); }
 			finally { building = false; }
 			foreach(Component c in components.ToArray())
 				if(c.go.active) Wake(c);
 		}
 
 		internal static void RequestLevel (string name) {
-			if(!HasScene(name)) {
-				Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
-				return;
-			}
-			pendingLevel = name;
+			if(HasScene(name)) pendingLevel = name;
 		}
 
 		// ---- the frame ----
@@ -326,16 +318,12 @@ namespace UnityEngine {
 			object y = c.routine.Current;
 			c.waitFrame = Time.frameCount + 1;
 			c.waitUntil = 0;
-			c.waitFor = null;
 			if(y is WaitForSeconds) c.waitUntil = Time.time + ((WaitForSeconds)y).seconds;
-			else if(y is Coroutine) c.waitFor = (Coroutine)y;
-			else if(y is IEnumerator) c.waitFor = StartCoroutine(c.owner, (IEnumerator)y, null);
 		}
 
 		static void RunCoroutines () {
 			foreach(Coroutine c in coroutines.ToArray()) {
 				if(c.done || !c.owner) continue;
-				if(c.waitFor != null && !c.waitFor.done) continue;
 				if(Time.frameCount < c.waitFrame || Time.time < c.waitUntil) continue;
 				Step(c);
 			}
@@ -391,8 +379,6 @@ namespace UnityEngine {
 
 		// ---- Instantiate ----
 		internal static Object Clone (Object original) {
-			Material mat = original as Material;
-			if(mat != null) return new Material(mat);
 			GameObject source = original is Component ? ((Component)original).go : (GameObject)original;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			List<KeyValuePair<Component, Component>> made = new List<KeyValuePair<Component, Component>>();

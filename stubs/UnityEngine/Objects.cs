@@ -253,7 +253,6 @@ namespace UnityEngine {
 		internal string methodName;
 		internal float waitUntil;
 		internal int waitFrame;
-		internal Coroutine waitFor;
 		internal bool done;
 	}
 }

@@ -50,7 +50,6 @@ namespace UnityEngine {
 
 	public static class Application {
 		public static string loadedLevelName { get; internal set; }
-		public static int loadedLevel { get; internal set; }
 		public static bool isWebPlayer { get { return false; } }
 		public static bool isEditor { get { return false; } }
 		public static int streamedBytes { get { return 0; } }
