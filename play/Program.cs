@@ -50,7 +50,10 @@ public static class Play {
 		case "down": Engine.SetMouse(x, y); Engine.SetButton(0, true); Engine.Frame(step); break;
 		case "up": Engine.SetMouse(x, y); Engine.SetButton(0, false); Engine.Frame(step); break;
 		case "move": Engine.SetMouse(x, y); Engine.Frame(step); break;
-		case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); Engine.Frame(step); break;
+		case "key":
+			KeyCode key;
+			if(w.Length < 2 || !Enum.TryParse(w[1], true, out key)) return "unknown key: " + line + "\n";
+			Engine.PressKey(key); Engine.Frame(step); break;
 		case "load": Application.LoadLevel(line.Trim().Substring(5)); Engine.Frame(step); break;
 		case "screen": return Screen();
 		default: return "unknown command: " + line + "\n";

@@ -78,9 +78,7 @@ public class CombatTests : LevelTests {
 		Play.Command("down 60 120");
 		Play.Command("move 300 400");
 		Play.Command("move 600 650");
-		Assert.True(box.renderer.enabled);
-		Vector3 corner = Camera.main.ScreenToWorldPoint(new Vector3(60, UnityEngine.Screen.height - 120, 0));
-		Assert.Equal((corner.y + Camera.main.ScreenToWorldPoint(new Vector3(600, UnityEngine.Screen.height - 650, 0)).y) / 2, box.transform.position.y, 2);
+		Assert.Contains("selection box at 330,385", Play.Screen());
 		Assert.Contains(home, InputCollider.planetsSelected);
 		Assert.True(home.selectPlanetRenderer.enabled);
 		Assert.False(naboo.selectPlanetRenderer.enabled);

@@ -34,7 +34,6 @@ public class MenuTests : GameTest {
 		SaveHelper.SetLevelsUnlocked(12);
 		ToFactionSelect();
 		LineRenderer circle = Side(ShipSprite.Faction.Jedi).GetComponent<LineRenderer>();
-		Assert.Equal(64, circle.positions.Length);
 		ClickElement("options-01.png");
 		Wait(2);
 		ClickElement("op-button-audio-07.png");

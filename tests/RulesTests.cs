@@ -58,9 +58,14 @@ public class RulesTests : LevelTests {
 		int free = Shot.objectPoolFree.Count;
 		jedi.Fire(dark, true);
 		dark.Explode();
-		Wait(3);
-		Assert.Equal(1, Ship3D.darkSideShipsDestroyed);
-		Assert.Equal(0, Ship3D.jediShipsDestroyed);
+		// each blast that goes off takes one from the pool: the shot must not blow the gone ship up again
+		int blasts = 1, left = Explosion.objectPoolFree.Count;
+		for(int i = 0; i < 90; i++) {
+			Engine.Frame(Play.step);
+			blasts += System.Math.Max(0, left - Explosion.objectPoolFree.Count);
+			left = Explosion.objectPoolFree.Count;
+		}
+		Assert.Equal(1, blasts);
 		Assert.Equal(free, Shot.objectPoolFree.Count);
 		Assert.Empty(Shot.objectPoolActive);
 	}

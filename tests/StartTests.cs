@@ -6,6 +6,7 @@ public class StartTests : GameTest {
 	public void PreloaderLeadsToTheTitleScreen () {
 		Start(null);
 		Assert.Equal("preloader", Application.loadedLevelName);
+		Assert.Equal("unknown key: key Escape\n", Play.Command("key Escape"));
 		Wait(3);
 		Assert.Equal("menus", Application.loadedLevelName);
 		Assert.NotNull(Element("title-fg.png"));

@@ -21,7 +21,8 @@ public class HighlightBoxUI : MonoBehaviour {
 	}
 	
 	public void UpdateSize (Vector3 topLeft, Vector3 bottomRight) {
-		transform.position = (topLeft + bottomRight) * 0.5f;
+		//the points lie in the camera's own plane: stand the box a little in front of it, where it is drawn
+		transform.position = (topLeft + bottomRight) * 0.5f + Camera.main.transform.forward;
 		transform.localScale = new Vector3(1, Mathf.Abs(topLeft.y - bottomRight.y), Mathf.Abs(topLeft.z - bottomRight.z));
 		renderer.enabled = true;
 	}

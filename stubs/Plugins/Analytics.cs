@@ -1,5 +1,5 @@
 // Stand-ins for the Playtomic and Flurry analytics services, which can't be reached here:
-// each call is recorded (for tests) and logged, and nothing is sent.
+// each call is logged (Playtomic's also recorded, for tests), and nothing is sent.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -23,12 +23,7 @@ public static class Playtomic {
 }
 
 public static class FlurryBinding {
-	public static readonly List<string> calls = new List<string>();
-
-	static void Record (string call) {
-		calls.Add(call);
-		Debug.Log("Flurry " + call);
-	}
+	static void Record (string call) { Debug.Log("Flurry " + call); }
 
 	public static void startSession (string apiKey) { Record("startSession"); }
 	public static void logEvent (string eventName, bool isTimed) { Record("logEvent " + eventName); }

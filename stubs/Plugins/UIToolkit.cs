@@ -16,10 +16,7 @@ public struct UIEdgeOffsets {
 	public UIEdgeOffsets (int offset) { top = left = bottom = right = offset; }
 }
 
-public struct UIUVRect {
-	public Vector2 lowerLeftUV;
-	public Vector2 uvDimensions;
-}
+public struct UIUVRect { }
 
 public class UIToolkit : MonoBehaviour {
 	/// <summary>Size in pixels of the placeholder that stands for every missing atlas frame.</summary>
@@ -217,12 +214,9 @@ public class UIButton : UISprite {
 	public UIEdgeOffsets highlightedTouchOffsets;
 	public UIUVRect highlightedUVframe;
 	public UIUVRect hoveredUVframe;
-	public readonly string highlightedName;
 	internal bool highlighted;
 
-	UIButton (UIToolkit manager, string name, string highlightedName, int x, int y, int depth) : base(manager, name, x, y, depth) {
-		this.highlightedName = highlightedName;
-	}
+	UIButton (UIToolkit manager, string name, int x, int y, int depth) : base(manager, name, x, y, depth) { }
 
 	public static UIButton create (string filename, string highlightedFilename, int xPos, int yPos) {
 		return create(UIToolkit.instance, filename, highlightedFilename, xPos, yPos, 0);
@@ -231,7 +225,7 @@ public class UIButton : UISprite {
 		return create(manager, filename, highlightedFilename, xPos, yPos, 0);
 	}
 	public static UIButton create (UIToolkit manager, string filename, string highlightedFilename, int xPos, int yPos, int depth) {
-		return new UIButton(manager, filename, highlightedFilename, xPos, yPos, depth);
+		return new UIButton(manager, filename, xPos, yPos, depth);
 	}
 
 	internal bool Hit (Vector2 p) {
@@ -242,12 +236,10 @@ public class UIButton : UISprite {
 
 public class UIText {
 	readonly UIToolkit manager;
-	public readonly string fontName;
 
 	public UIText (string fontFilename, string textureFilename) : this(UIToolkit.instance, fontFilename, textureFilename) { }
 	public UIText (UIToolkit manager, string fontFilename, string textureFilename) {
 		this.manager = manager;
-		fontName = fontFilename;
 	}
 
 	public UITextInstance addTextInstance (string text, float xPos, float yPos) {
@@ -257,7 +249,6 @@ public class UIText {
 	public UITextInstance addTextInstance (string text, float xPos, float yPos, float scale, int depth, Color color, UITextAlignMode alignMode, UITextVerticalAlignMode verticalAlignMode) {
 		UITextInstance t = new UITextInstance(manager, text, scale, alignMode, verticalAlignMode);
 		t.zIndex = depth;
-		t.color = color;
 		t.Place(() => t.Anchor(xPos, yPos));
 		return t;
 	}
@@ -268,7 +259,6 @@ public class UITextInstance : UIObject {
 	public const float glyphWidth = 10;
 	readonly UITextAlignMode alignMode;
 	readonly UITextVerticalAlignMode verticalAlignMode;
-	public Color color;
 
 	internal UITextInstance (UIToolkit manager, string text, float scale, UITextAlignMode alignMode, UITextVerticalAlignMode verticalAlignMode) : base(manager, text) {
 		this.alignMode = alignMode;

@@ -153,9 +153,7 @@ namespace UnityEngine {
 
 	public struct RaycastHit {
 		public Collider collider;
-		public Vector3 point;
 		public float distance;
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public static class Physics {
@@ -172,7 +170,6 @@ namespace UnityEngine {
 				if(!c.Raycast(ray, out d) || d > distance || found && d >= hit.distance) continue;
 				hit.collider = c;
 				hit.distance = d;
-				hit.point = ray.GetPoint(d);
 				found = true;
 			}
 			return found;
@@ -198,8 +195,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public class Texture : Object { }
-	public class Texture2D : Texture { }
+	public class Texture2D : Object { }
 
 	public class Material : Object {
 		public Color color = Color.white;
@@ -247,10 +243,9 @@ namespace UnityEngine {
 	}
 
 	public class LineRenderer : Renderer {
-		public float startWidth, endWidth;
 		public Vector3[] positions = new Vector3[0];
 
-		public void SetWidth (float start, float end) { startWidth = start; endWidth = end; }
+		public void SetWidth (float start, float end) { }
 		public void SetVertexCount (int count) { System.Array.Resize(ref positions, count); }
 		public void SetPosition (int index, Vector3 position) { positions[index] = position; }
 	}
@@ -332,7 +327,6 @@ namespace UnityEngine {
 
 		public void Play () { isPlaying = clip != null; }
 		public void Pause () { isPlaying = false; }
-		public void Stop () { isPlaying = false; }
 
 		// as Unity: a "One shot audio" object plays the clip and goes when it ends
 		public static void PlayClipAtPoint (AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1); }

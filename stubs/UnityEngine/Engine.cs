@@ -421,7 +421,7 @@ namespace UnityEngine {
 			bool engineType = copy.GetType().Assembly == typeof(Engine).Assembly;
 			for(Type t = copy.GetType(); t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType) {
 				foreach(FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if(!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+					if(!engineType && !f.IsPublic) continue;
 					if(f.GetCustomAttribute<NonSerializedAttribute>() != null || f.IsInitOnly) continue;
 					if(engineType || Serializable(f.FieldType)) f.SetValue(copy, Remap(map, f.GetValue(src)));
 				}

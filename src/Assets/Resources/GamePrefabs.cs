@@ -8,6 +8,8 @@ public static class GamePrefabs {
 	
 	static readonly string[] factions = { "Jedi", "DarkSide" };
 	static readonly string[] circleNames = { "AnakinKid", "AnakinAdult", "GoldLeader", "DarthMaul", "DarthVader", "ObiWan" };
+	//the menus, the rate screen and a level's end load these from Circles/; the map loads all from CirclesLevel/
+	static readonly string[] menuCircleNames = { "AnakinKid", "AnakinAdult", "DarthMaul" };
 	
 	public static void Register () {
 		foreach(string path in MaterialPaths()) Engine.RegisterResource(path, () => new Material());
@@ -35,7 +37,8 @@ public static class GamePrefabs {
 		Engine.RegisterResource("CharacterPrefabs/DarkSide/DarthMaul", () => MiniFig("DarthMaul", ShipSprite.Faction.DarkSide));
 		foreach(string name in circleNames) {
 			string circle = name + "Circle";
-			Engine.RegisterResource("CharacterPrefabs/Circles/" + circle, () => MinifigCircle(circle));
+			if(Array.IndexOf(menuCircleNames, name) >= 0)
+				Engine.RegisterResource("CharacterPrefabs/Circles/" + circle, () => MinifigCircle(circle));
 			Engine.RegisterResource("CharacterPrefabs/CirclesLevel/" + circle, () => MinifigCircle(circle));
 		}
 		Engine.RegisterResource("EndLevelUI/Underlay Camera", () => new GameObject("Underlay Camera").AddComponent<Camera>().gameObject);
@@ -54,7 +57,8 @@ public static class GamePrefabs {
 	}
 	
 	static IEnumerable<string> MaterialPaths () {
-		foreach(string f in new string[] { "Jedi", "DarkSide", "Other", "None" }) {
+		yield return "Capture/selection-arrow-None";
+		foreach(string f in factions) {
 			yield return "Capture/selection-arrow-" + f;
 			yield return "Capture/SelectRing" + f;
 			yield return "Beams/beam" + f;

@@ -8,7 +8,6 @@ public class Explosion : MonoBehaviour {
 	public static List<GameObject> objectPoolActive = new List<GameObject>();
 	public static int OBJECT_AMOUNT = 20;
 	
-	public ShipSprite.Faction faction = ShipSprite.Faction.None;
 	public float length = 0.6f;
 	[HideInInspector]
 	public bool exploding;
@@ -42,9 +41,7 @@ public class Explosion : MonoBehaviour {
 		go.transform.position = pos;
 		go.transform.rotation = rot;
 		go.active = true;
-		Explosion explosion = go.GetComponent<Explosion>();
-		explosion.faction = faction;
-		explosion.Explode();
+		go.GetComponent<Explosion>().Explode();
 		return go;
 	}
 	
