@@ -150,13 +150,13 @@ public static class Play {
 		return Number(ui.popCurrentNumLeftGo, ui.popCurrentNumRightGo) + "/" + Number(ui.popTotalNumLeftGo, ui.popTotalNumRightGo);
 	}
 
-	// the digits a PlanetUI shows: frames of its 6x3 number sheet (0-4, then 5-9 after a blank)
+	// the digits a PlanetUI shows: frames of its 6x3 number sheet (0-4, then 5-9 after a blank; any other frame reads ?)
 	static string Number (params GameObject[] digits) {
 		string n = "";
 		foreach(GameObject d in digits) {
 			Vector2 o = d.renderer.material.mainTextureOffset;
 			int frame = Mathf.RoundToInt((2 / 3f - o.y) * 3) * 6 + Mathf.RoundToInt(o.x * 6);
-			n += frame < 5 ? frame.ToString() : frame > 5 && frame < 11 ? (frame - 1).ToString() : "";
+			n += frame < 5 ? frame.ToString() : frame > 5 && frame < 11 ? (frame - 1).ToString() : frame == 5 ? "" : "?";
 		}
 		return n.TrimStart('0') == "" ? "0" : n.TrimStart('0');
 	}

@@ -179,6 +179,26 @@ public class EndTests : LevelTests {
 	}
 
 	[Fact]
+	public void TheMinifigLooksTowardsThePointerAllRoundItsUpperHalf () {
+		Start("Rate");
+		Wait(3);
+		MinifigCircleUI circle = Find<MinifigCircleUI>(c => true);
+		circle.cam = new GameObject("Side Camera").AddComponent<Camera>();
+		circle.cam.orthographic = true;
+		circle.cam.transform.position = circle.transform.position + Vector3.left * 10;
+		circle.cam.transform.rotation = Quaternion.LookRotation(Vector3.right);
+		foreach(var look in new[] { (20f, "ul1"), (160f, "ur3") }) {
+			float a = look.Item1 * Mathf.Deg2Rad;
+			Vector3 p = circle.cam.WorldToScreenPoint(circle.transform.position + new Vector3(0, Mathf.Sin(a), Mathf.Cos(a)) * 2);
+			p.y = UnityEngine.Screen.height - p.y;
+			Command("down", p);
+			Wait(0.1f);
+			Assert.True(circle.minifig.animation.IsPlaying(look.Item2), look.Item2);
+			Command("up", p);
+		}
+	}
+
+	[Fact]
 	public void RateScreenDrawsStarsOpensTheAddressAndCloses () {
 		Start("Rate");
 		Wait(2.2f);

@@ -129,6 +129,7 @@ public class PlayingTests : LevelTests {
 		Planet home = P("Tatooine");
 		Assert.Equal("6/10", Play.Shows(home.planetUI));
 		Assert.Equal("0/10", Play.Shows(P("Naboo").planetUI));
+		Assert.Equal(home.planetUI.symbolSpecialGo.renderer.material.mainTextureOffset, home.planetUI.symbolSpecialLowGo.renderer.material.mainTextureOffset);
 		Drag(home.transform, P("Naboo").transform);
 		Wait(1.5f);
 		Assert.Equal(home.shipsJedi.Count + "/10", Play.Shows(home.planetUI));

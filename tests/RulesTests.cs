@@ -30,6 +30,74 @@ public class RulesTests : LevelTests {
 		Assert.Contains(naboo, home.waypoint.GetConnectedPlanets());
 	}
 
+	// the AI's next move with its tactic and dice set: the one planet it sends ships to, if any
+	Planet AIAttacks (EnemyAIBasic.Tactic tactic, int dice) {
+		EnemyAIBasic ai = Find<EnemyAIBasic>(a => true);
+		ai.CancelInvoke();
+		ai.rollDiceEnable = ai.rollDice2Enable = false;
+		ai.dice2 = 0;
+		ai.dice = dice;
+		ai.tacticOpening = tactic;
+		ai.Invoke("PerformAction", 0);
+		Wait(0.1f);
+		Planet home = P("Mustafar");
+		return Engine.FindAll<Ship3D>().Where(s => s.gameObject.active && s.faction == ShipSprite.Faction.DarkSide && s.targetPlanet != home).Select(s => s.targetPlanet).Distinct().SingleOrDefault();
+	}
+
+	[Fact]
+	public void TheAIPicksItsTargetByItsStandingItsTacticAndItsDice () {
+		StartLevel("Jedi01", 1);
+		P("Hoth").transform.position += Vector3.down * 2;
+		Assert.Equal(P("Hoth"), AIAttacks(EnemyAIBasic.Tactic.Passive, 0));
+
+		StartLevel("Jedi01", 1);
+		P("Naboo").faction = P("Geonosis").faction = ShipSprite.Faction.Jedi;
+		Assert.Equal(P("Hoth"), AIAttacks(EnemyAIBasic.Tactic.Passive, 7));
+
+		StartLevel("Jedi01", 1);
+		P("Naboo").factionUnits = 3;
+		Assert.Equal(P("Hoth"), AIAttacks(EnemyAIBasic.Tactic.Agresssive, 0));
+
+		// with no planet under half full, any one will do
+		StartLevel("Jedi01", 1);
+		P("Naboo").factionUnits = 8;
+		P("Hoth").factionUnits = 6;
+		Assert.Equal(P("Naboo"), AIAttacks(EnemyAIBasic.Tactic.Agresssive, 0));
+
+		// a home more than three quarters full counts as well defended
+		StartLevel("Jedi01", 1);
+		P("Naboo").factionUnits = 3;
+		P("Mustafar").factionUnits = 8;
+		Assert.Equal(P("Naboo"), AIAttacks(EnemyAIBasic.Tactic.Defensive, 5));
+		Assert.Equal(0, Engine.exceptionCount);
+	}
+
+	[Fact]
+	public void AMoveAllOrderPassesOverAShipFallingIntoABlackHole () {
+		StartLevel("Jedi01", 1);
+		StopAI();
+		Planet naboo = P("Naboo");
+		GameObject falling = Ship3D.objectPoolActive[0];
+		falling.GetComponent<Ship3D>().BlackHoleDeath(naboo.transform.position);
+		Ship3D.SetTargetWaypointAll(naboo.waypoint);
+		Assert.All(Ship3D.objectPoolActive.Where(s => s != falling), s => Assert.Equal(naboo.waypoint, s.GetComponent<Ship3D>().targetWaypoint));
+	}
+
+	[Fact]
+	public void ASpriteAnimHoldsEachFrameForItsDelay () {
+		GameObject go = GamePrefabs.Shape("anim", null, Vector3.zero);
+		SpriteAnim anim = new SpriteAnim(go, 4, 1);
+		anim.addAnimation("run", new[] { 0, 1, 2, 3 }, new int[0], new SpriteAnim.AnimDoneDel[0], 0.09f, false);
+		anim.play("run");
+		float[] shown = new float[4];
+		for(int i = 0; i < 4; i++) {
+			Engine.Frame(Play.step);
+			anim.updateWithCallbacks();
+			shown[i] = go.renderer.material.mainTextureOffset.x;
+		}
+		Assert.Equal(new[] { 0f, 0f, 0f, 0.25f }, shown);
+	}
+
 	[Fact]
 	public void StudPilesOnlyMakeShipsWhenFullAndOnlyBuildForTheirPlanetsSide () {
 		StartLevel("Jedi01", 1);

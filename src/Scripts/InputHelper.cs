@@ -162,7 +162,7 @@ public class InputHelper : MonoBehaviour
 		if(CheckSelectable(selectedPlanet))
 		{
 			AudioHelper.PlayClip(Resources.Load("Audio/SoundEffectsUI/in-game_pressPlanet") as AudioClip);
-			planetsSelected.Add(selectedPlanet);
+			if(!planetsSelected.Contains(selectedPlanet)) planetsSelected.Add(selectedPlanet);
 			selectedPlanet.Highlight();
 		}
 	}

@@ -101,7 +101,7 @@ public class SpriteAnim
 		currentDelay += Time.deltaTime;
 		if(currentDelay > animDelayDict[currentAnim])
 		{
-			currentDelay -= animDelayDict[currentAnim];
+			currentDelay = 0;
 		}
 		else
 		{

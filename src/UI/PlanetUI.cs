@@ -54,6 +54,7 @@ public class PlanetUI : MonoBehaviour {
 		popCurrentNumLeft.update();
 		popCurrentNumRight.update();
 		symbolSpecial.update();
+		symbolSpecialLow.update();
 		numBg.update();
 	}
 	void SetUpAnimations(SpriteAnim sAnim){
@@ -146,8 +147,10 @@ public class PlanetUI : MonoBehaviour {
 	public void SetDisplayMode(int circleAmount){
 		if(circleAmount == display)return;
 		display = circleAmount;
-		SetTotalNum(total);
-		SetCurrentNum(current);
+		int t = total, c = current;
+		total = current = -1;
+		SetTotalNum(t);
+		SetCurrentNum(c);
 		if(circleAmount == 1){
 			popTotalNumLeft.play("none");
 			popTotalNumRight.play("none");

@@ -443,18 +443,18 @@ public class EnemyAIBasic : MonoBehaviour
                     {
                         AttackEnemyHomeworld(factionPlanets, 0.6f);
                     }
-                    else if (dice < 7)
+                }
+                else if (dice < 7)
+                {
+                    // Defend
+                    DefendHomeworld(factionPlanets, 0.3f);
+                }
+                else
+                {
+                    //Try Nearish
+                    if (!AttackClosestEmptyPlanet(SelectPlanetsAccessableFrom(factionPlanets), factionPlanets, 0.7f, factionPlanets[0].transform.position))
                     {
-                        // Defend
-                        DefendHomeworld(factionPlanets, 0.3f);
-                    }
-                    else
-                    {
-                        //Try Nearish
-                        if (!AttackClosestEmptyPlanet(SelectPlanetsAccessableFrom(factionPlanets), factionPlanets, 0.7f, factionPlanets[0].transform.position))
-                        {
-                            AttackEnemyHomeworld(factionPlanets, 0.6f);
-                        }
+                        AttackEnemyHomeworld(factionPlanets, 0.6f);
                     }
                 }
 
@@ -589,7 +589,7 @@ public class EnemyAIBasic : MonoBehaviour
     bool AttackWeakerEnemy(Planet[] planetsToCheck, Planet[] planetsToCommand, float percent)
     {
         Planet[] factionPlanets = SelectEnemyPlanets(planetsToCheck, faction);
-        factionPlanets = SelectPlanetsWithFactionPopulationLessThan(factionPlanets, 100.0f);
+        factionPlanets = SelectPlanetsWithFactionPopulationLessThan(factionPlanets, 0.5f);
 
         if (factionPlanets.Length > 0)
         {
@@ -667,9 +667,9 @@ public class EnemyAIBasic : MonoBehaviour
         Planet[] factionPlanets = SelectFactionPlanets(planetsToCheck, ShipSprite.Faction.None);
         Planet factionPlanet = SelectFurthestPlanet(factionPlanets, position);
 
-        if (factionPlanets.Length > 0)
+        if (factionPlanet != null)
         {
-            AttackStart(planetsToCommand, factionPlanets[0], percent);
+            AttackStart(planetsToCommand, factionPlanet, percent);
             return true;
         }        
 
@@ -878,7 +878,7 @@ public class EnemyAIBasic : MonoBehaviour
 
         foreach (Planet p in planetsToCheck)
         {
-            if (p.factionUnits / p.populationLimit > percent)
+            if ((float)p.factionUnits / p.populationLimit > percent)
             {
                 planetsWithFactionPopHigher.Add(p);
             }
@@ -894,13 +894,13 @@ public class EnemyAIBasic : MonoBehaviour
 
         foreach (Planet p in planetsToCheck)
         {
-            if (p.factionUnits / p.populationLimit < percent)
+            if ((float)p.factionUnits / p.populationLimit < percent)
             {
                 planetsWithFactionPopHigher.Add(p);
             }
         }
 
-        IEnumerable<Planet> moreThanPlanets = planetsWithFactionPopHigher.OrderByDescending(planet => planet.factionUnits);
+        IEnumerable<Planet> moreThanPlanets = planetsWithFactionPopHigher.OrderBy(planet => planet.factionUnits);
         return moreThanPlanets.ToArray();
     }
 

@@ -57,7 +57,7 @@ public class MinifigCircleUI: MonoBehaviour
 				{
 					if (_v.y < 0f)
 					{
-						angle -= 11.25f;
+						angle += 11.25f;
 						
 						if (angle >= 22.5f && angle < 45)
 						{

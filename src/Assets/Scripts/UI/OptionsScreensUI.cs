@@ -566,6 +566,7 @@ public class OptionsScreensUI : MonoBehaviour
     
     public void OptionsOneDestroy ()
     {
+        inOptions = false;
         foreach (UISprite obj in optionsGroup)
         {
             obj.destroy();
@@ -622,6 +623,7 @@ public class OptionsScreensUI : MonoBehaviour
     
     public void OptionsTwoDestroy ()
     {
+        inOptions = false;
         foreach (UISprite obj in optionsGroup)
         {
             obj.destroy();
@@ -754,6 +756,7 @@ public class OptionsScreensUI : MonoBehaviour
     
     public void OptionsThreeDestroy ()
     {
+        inOptions = false;
         // clear buttons
         foreach (UISprite obj in optionsGroup)
         {
@@ -883,6 +886,7 @@ public class OptionsScreensUI : MonoBehaviour
     
     public void OptionsFourDestroy ()
     {
+        inOptions = false;
         foreach (UISprite obj in optionsGroup)
         {
             obj.destroy();

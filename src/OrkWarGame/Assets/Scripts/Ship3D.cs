@@ -371,7 +371,7 @@ public class Ship3D : MonoBehaviour {
 	}
 	
 	public void MoveToWaypoint(Waypoint tWaypoint) {
-		
+		if(currentWaypoint == null) return;
 		if(currentWaypoint.GetPlanet() && tWaypoint.planet == currentWaypoint.planet){
 			return;
 		}
