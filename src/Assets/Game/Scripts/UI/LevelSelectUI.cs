@@ -107,15 +107,15 @@ public class LevelSelectUI : MonoBehaviour {
 		
 		finished = false;
 		
-		GameObject selectionBox = (GameObject)Instantiate(Resources.Load("SelectionBoxNew") as GameObject);		
+		Instantiate(Resources.Load("SelectionBoxNew"));		
 		
 
 		
-		fadeIn = (GameObject)Instantiate(Resources.Load("BlackOut")) as GameObject;		
+		fadeIn = (GameObject)Instantiate(Resources.Load("BlackOut"));		
 		fadeIn.transform.position = new Vector3(-2, 0, 0);
 		fadeIn.transform.localScale = new Vector3(fadeIn.transform.localScale.x * 100, fadeIn.transform.localScale.y, fadeIn.transform.localScale.z);
 		
-		fadeInOptions = (GameObject)Instantiate(Resources.Load("GreyOut")) as GameObject;		
+		fadeInOptions = (GameObject)Instantiate(Resources.Load("GreyOut"));		
 		fadeInOptions.transform.position = new Vector3(-2, 0, 0);
 		fadeInOptions.transform.localScale = new Vector3(fadeInOptions.transform.localScale.x * 100, fadeInOptions.transform.localScale.y, fadeInOptions.transform.localScale.z);
 		fadeInOptions.GetComponent<GreyFade>().StartFadeOutObj();
@@ -176,17 +176,17 @@ public class LevelSelectUI : MonoBehaviour {
 		{	
 			if(lastSelectedPlanet == i + 1)
 			{
-				UIButton newPlanetButton = UIHelper.CreateButton("planet-select-bar-dot-03.png", "planet-select-bar-dot-03.png", -263 + (int)(23.8f * (float)(i)), 12, UIHelper.Align.Bottom);
+				UIButton newPlanetButton = UIHelper.CreateButton("planet-select-bar-dot-03.png", "planet-select-bar-dot-03.png", -263 + (int)(23.8f * i), 12, UIHelper.Align.Bottom);
 				planetButtons[i] = newPlanetButton;
 			}			
 			else if(i >=  SaveHelper.GetLevelsUnlocked())
 			{
-				UIButton newPlanetButton = UIHelper.CreateButton("planet-select-bar-dot-01.png", "planet-select-bar-dot-01.png", -263 + (int)(23.8f * (float)(i)), 12, UIHelper.Align.Bottom);
+				UIButton newPlanetButton = UIHelper.CreateButton("planet-select-bar-dot-01.png", "planet-select-bar-dot-01.png", -263 + (int)(23.8f * i), 12, UIHelper.Align.Bottom);
 				planetButtons[i] = newPlanetButton;
 			}
 			else
 			{
-				UIButton newPlanetButton = UIHelper.CreateButton("planet-select-bar-dot-02.png", "planet-select-bar-dot-02.png", -263 + (int)(23.8f * (float)(i)), 12, UIHelper.Align.Bottom);
+				UIButton newPlanetButton = UIHelper.CreateButton("planet-select-bar-dot-02.png", "planet-select-bar-dot-02.png", -263 + (int)(23.8f * i), 12, UIHelper.Align.Bottom);
 				planetButtons[i] = newPlanetButton;
 			}
 		}	
@@ -195,17 +195,17 @@ public class LevelSelectUI : MonoBehaviour {
 		{	
 			if(lastSelectedPlanet == i + 1)
 			{
-				UIButton newPlanetButton = UIHelper.CreateButton("level-select-bonus-nub-01.png", "level-select-bonus-nub-01.png", -263 + (int)(23.8f * (float)(i)), 10, UIHelper.Align.Bottom);
+				UIButton newPlanetButton = UIHelper.CreateButton("level-select-bonus-nub-01.png", "level-select-bonus-nub-01.png", -263 + (int)(23.8f * i), 10, UIHelper.Align.Bottom);
 				planetButtons[i] = newPlanetButton;
 			}	
 			else if(i >=  SaveHelper.GetLevelsUnlocked())
 			{
-				UIButton newPlanetButton = UIHelper.CreateButton("level-select-bonus-nub-03.png", "level-select-bonus-nub-03.png", -263 + (int)(23.8f * (float)(i)), 10, UIHelper.Align.Bottom);
+				UIButton newPlanetButton = UIHelper.CreateButton("level-select-bonus-nub-03.png", "level-select-bonus-nub-03.png", -263 + (int)(23.8f * i), 10, UIHelper.Align.Bottom);
 				planetButtons[i] = newPlanetButton;
 			}
 			else
 			{
-				UIButton newPlanetButton = UIHelper.CreateButton("level-select-bonus-nub-02.png", "level-select-bonus-nub-02.png", -263 + (int)(23.8f * (float)(i)), 10, UIHelper.Align.Bottom);
+				UIButton newPlanetButton = UIHelper.CreateButton("level-select-bonus-nub-02.png", "level-select-bonus-nub-02.png", -263 + (int)(23.8f * i), 10, UIHelper.Align.Bottom);
 				planetButtons[i] = newPlanetButton;
 			}
 		}
@@ -945,7 +945,7 @@ public class LevelSelectUI : MonoBehaviour {
 	{
 		finished = true;
 		
-		AudioHelper.FadeMusic(0.0399600036f);
+		AudioHelper.FadeMusic(0.0333f * 3f / 2.5f);
 	}
 	#endregion
 	
