@@ -532,8 +532,8 @@ public class GameUI : MonoBehaviour {
 	
 	void UpdateNubs() {
 		
-		int countJedi = Mathf.CeilToInt((((float)Ship3D.jediCount) / ((float)Planet.PopulationLimitAll()))*10);
-		int countDarkSide = Mathf.CeilToInt((((float)Ship3D.darkSideCount) / ((float)Planet.PopulationLimitAll()))*10);
+		int countJedi = Mathf.CeilToInt((float)Ship3D.jediCount / Planet.PopulationLimitAll() * 10);
+		int countDarkSide = Mathf.CeilToInt((float)Ship3D.darkSideCount / Planet.PopulationLimitAll() * 10);
 		
 		
 		
@@ -880,16 +880,16 @@ public class GameUI : MonoBehaviour {
 			Instantiate(Resources.Load("EndLevelUI/Underlay Camera"));
 		}
 
-		miniFigCircle = Instantiate(Resources.Load("CharacterPrefabs/Circles/" + MiniFig.miniFigDict[(InputHelper.inputFaction)].name + "Circle") as GameObject) as GameObject;
+		miniFigCircle = Instantiate(Resources.Load("CharacterPrefabs/Circles/" + MiniFig.miniFigDict[InputHelper.inputFaction].name + "Circle")) as GameObject;
 		miniFigCircle.GetComponent<MinifigCircleUI>().cam = GameObject.Find("Overlay Camera").GetComponent<Camera>();
 		miniFigCircle.transform.position = new Vector3(0.5f, 3.3f, -8);
 		miniFigCircle.transform.localScale = new Vector3(1.7f, 1.7f, 1.7f);
 		miniFigCircle.layer = LayerMask.NameToLayer("OverUI");
 
 		if(won == true) {
-			SaveHelper.SetMedalsUnlocked(LevelSelectUI.levelNumberCurrent, ((PlanetSelect.Medals)(medalLevel)));
+			SaveHelper.SetMedalsUnlocked(LevelSelectUI.levelNumberCurrent, (PlanetSelect.Medals)medalLevel);
 			SaveHelper.UpdateTime(Time.timeSinceLevelLoad);
-			TrackingHelper.LogLevelWon(((PlanetSelect.Medals)(medalLevel)));
+			TrackingHelper.LogLevelWon((PlanetSelect.Medals)medalLevel);
 		} else {
 			TrackingHelper.LogLevelLost();
 		}
