@@ -88,9 +88,9 @@ public class MenuUI : MonoBehaviour {
 
   private void SplashScreen() {
     loaded = true;
-    splashGroup.Add( UIHelper.CreateImageCenter( "game_logo.png" ) as UISprite );
-    splashGroup.Add( UIHelper.CreateImage( "lego_logo.png", 0, 100, UIHelper.Align.Bottom ) as UISprite );
-    splashGroup.Add( UIHelper.CreateImage( "selmelia-logo.png", 40, 40, UIHelper.Align.BottomLeft ) as UISprite );
+    splashGroup.Add( UIHelper.CreateImageCenter( "game_logo.png" ) );
+    splashGroup.Add( UIHelper.CreateImage( "lego_logo.png", 0, 100, UIHelper.Align.Bottom ) );
+    splashGroup.Add( UIHelper.CreateImage( "selmelia-logo.png", 40, 40, UIHelper.Align.BottomLeft ) );
     Invoke( "SplashScreenFade", 0.1f );
   }
 
@@ -119,12 +119,12 @@ public class MenuUI : MonoBehaviour {
     UIImage image;
     if ( UIHelper.platform == UIHelper.PlatformScales.iPhone ) {
       image = UIHelper.CreateImageCenter( "title-fg-iphone.png" );
-      this.animTitle.transform.position += new Vector3( 0f, -0.45f, 0.1f );
-      this.animTitle1.transform.position += new Vector3( 0f, -0.45f, 0.1f );
+      animTitle.transform.position += new Vector3( 0f, -0.45f, 0.1f );
+      animTitle1.transform.position += new Vector3( 0f, -0.45f, 0.1f );
     } else {
       image = UIHelper.CreateImageCenter( "title-fg.png" );
     }
-    titleGroup.Add( image as UISprite );
+    titleGroup.Add( image );
 
     InvokeRepeating( "AlphaInTitleScreen", 0f, 0.03333f );
 
@@ -229,8 +229,8 @@ public class MenuUI : MonoBehaviour {
     enableOptions = true;
     MenuUI.currentScreen = Screens.FactionSelect;
 
-    UISprite uiTopLogo = UIHelper.CreateImage( "lego-logo-01.png", UIHelper.Align.Bottom ) as UISprite;
-    UISprite uiBottomLogo = UIHelper.CreateImage( "swbo-logo-01.png", UIHelper.Align.Top ) as UISprite;
+    UISprite uiTopLogo = UIHelper.CreateImage( "lego-logo-01.png", UIHelper.Align.Bottom );
+    UISprite uiBottomLogo = UIHelper.CreateImage( "swbo-logo-01.png", UIHelper.Align.Top );
     if ( UIHelper.platform == UIHelper.PlatformScales.iPhone ) {
       UIHelper.ScaleElementRel( uiTopLogo, 0.8f );
       UIHelper.ScaleElementRel( uiBottomLogo, 0.8f );
@@ -281,21 +281,21 @@ public class MenuUI : MonoBehaviour {
 
   public void DrawButtonsInMenu() {
     Vector2 optionsCoord = Vector2.one;
-    Vector2 playCoord = Vector2.one;
     Vector2 muteCoord = Vector2.one;
+    Vector2 playCoord = Vector2.one;
 
     if ( UIHelper.platform == UIHelper.PlatformScales.Web ) {
-      muteCoord = new Vector2( 60, 65 );
+      playCoord = new Vector2( 60, 65 );
       optionsCoord = new Vector2( 15, 65 );
-      playCoord = new Vector2( 60, 20 );
+      muteCoord = new Vector2( 60, 20 );
     } else if ( UIHelper.platform == UIHelper.PlatformScales.iPad || UIHelper.platform == UIHelper.PlatformScales.iPhone ) {
-      muteCoord = new Vector2( 60, 65 );
+      playCoord = new Vector2( 60, 65 );
       optionsCoord = new Vector2( 30, 30 );
-      playCoord = new Vector2( -100, -100 );
+      muteCoord = new Vector2( -100, -100 );
     }
 
-    muteButton01 = UIHelper.CreateButton( "mute-01.png", "mute-02.png", ( int )playCoord.x, ( int )playCoord.y, UIHelper.Align.TopRight );
-    muteButton02 = UIHelper.CreateButton( "mute-03.png", "mute-04.png", ( int )playCoord.x, ( int )playCoord.y, UIHelper.Align.TopRight );
+    muteButton01 = UIHelper.CreateButton( "mute-01.png", "mute-02.png", ( int )muteCoord.x, ( int )muteCoord.y, UIHelper.Align.TopRight );
+    muteButton02 = UIHelper.CreateButton( "mute-03.png", "mute-04.png", ( int )muteCoord.x, ( int )muteCoord.y, UIHelper.Align.TopRight );
 
     muteButton01.onTouchUpInside += delegate( UIButton sender ) {
       Debug.Log( "Muting" );
@@ -390,19 +390,19 @@ public class MenuUI : MonoBehaviour {
     optionScreenNum = 1;
     inOptions = true;
 
-    optionsGroup.Add( UIHelper.CreateImageCenter( "options-bg-1.png" ) as UISprite );
+    optionsGroup.Add( UIHelper.CreateImageCenter( "options-bg-1.png" ) );
 
     sfxBg1 = UIHelper.CreateImageCenter( "op-button-audio-bg-01.png", 5, 0 );
     sfxBg2 = UIHelper.CreateImageCenter( "op-button-audio-bg-02.png", 5, 0 );
-    optionsGroup.Add( sfxBg1 as UISprite );
-    optionsGroup.Add( sfxBg2 as UISprite );
+    optionsGroup.Add( sfxBg1 );
+    optionsGroup.Add( sfxBg2 );
     sfxBg1.hidden = !AudioHelper.sfxMute;
     sfxBg2.hidden = AudioHelper.sfxMute;
 
     musicBg1 = UIHelper.CreateImageCenter( "op-button-audio-bg-01.png", -125, 0 );
     musicBg2 = UIHelper.CreateImageCenter( "op-button-audio-bg-02.png", -125, 0 );
-    optionsGroup.Add( musicBg1 as UISprite );
-    optionsGroup.Add( musicBg2 as UISprite );
+    optionsGroup.Add( musicBg1 );
+    optionsGroup.Add( musicBg2 );
     musicBg1.hidden = !AudioHelper.musicMute;
     musicBg2.hidden = AudioHelper.musicMute;
 
@@ -424,7 +424,7 @@ public class MenuUI : MonoBehaviour {
         muteButton02.hidden = false;
       }
     };
-    optionsGroup.Add( musicButton as UISprite );
+    optionsGroup.Add( musicButton );
 
     UIButton sfxButton = UIHelper.CreateButtonCenter( "op-button-audio-08.png", "op-button-audio-05.png", 3, 0 );
     sfxButton.onTouchUpInside += delegate( UIButton sender ) {
@@ -443,14 +443,14 @@ public class MenuUI : MonoBehaviour {
         muteButton02.hidden = false;
       }
     };
-    optionsGroup.Add( sfxButton as UISprite );
+    optionsGroup.Add( sfxButton );
 
     UIButton continueButton = UIHelper.CreateButtonCenter( "op-button-return-01.png", "op-button-return-04.png", 130, 0 );
     continueButton.onTouchUpInside += delegate( UIButton sender ) {
       optionScreenDone = false;
       OptionsScreenFade();
     };
-    optionsGroup.Add( continueButton as UISprite );
+    optionsGroup.Add( continueButton );
 
     UIButton closeButton;
     int hackToPortPhone = 0;
@@ -464,7 +464,7 @@ public class MenuUI : MonoBehaviour {
       menu2Button.hidden = true;
       OptionsScreenFade();
     };
-    optionsGroup.Add( closeButton as UISprite );
+    optionsGroup.Add( closeButton );
 
     foreach ( UISprite uiSprite in optionsGroup ) {
       uiSprite.alphaFromTo( 0.5f, 0.0f, 1.0f, Easing.Linear.easeIn );
@@ -513,16 +513,16 @@ public class MenuUI : MonoBehaviour {
     optionScreenNum = 2;
     returnToPrev = false;
 
-    optionsGroup.Add( UIHelper.CreateImageCenter( "options-bg-2.png" ) as UISprite );
-    optionsGroup.Add( UIHelper.CreateImageCenter( "op-button-return-03.png", 0, -60 ) as UISprite );
-    optionsGroup.Add( UIHelper.CreateImageCenter( "op-q-mark-01.png", 0, -150 ) as UISprite );
+    optionsGroup.Add( UIHelper.CreateImageCenter( "options-bg-2.png" ) );
+    optionsGroup.Add( UIHelper.CreateImageCenter( "op-button-return-03.png", 0, -60 ) );
+    optionsGroup.Add( UIHelper.CreateImageCenter( "op-q-mark-01.png", 0, -150 ) );
 
     UIButton noButton = UIHelper.CreateButtonCenter( "op-button-no-01.png", "op-button-no-03.png", -65, 60 );
     noButton.onTouchUpInside += delegate( UIButton sender ) {
       returnToPrev = true;
       OptionsTwoFade();
     };
-    optionsGroup.Add( noButton as UISprite );
+    optionsGroup.Add( noButton );
 
     UIButton yesButton = UIHelper.CreateButtonCenter( "op-button-yes-01.png", "op-button-yes-03.png", 65, 60 );
     yesButton.onTouchUpInside += delegate( UIButton sender ) {
@@ -533,7 +533,7 @@ public class MenuUI : MonoBehaviour {
       GetComponent<HighlightCharacterUI>().selectableChunks[0].GetComponent<GameProgressUI>().UpdateCircle();
       GetComponent<HighlightCharacterUI>().selectableChunks[1].GetComponent<GameProgressUI>().UpdateCircle();
     };
-    optionsGroup.Add( yesButton as UISprite );
+    optionsGroup.Add( yesButton );
 
     foreach ( UISprite uiSprite in optionsGroup ) {
       uiSprite.alphaFromTo( 0.5f, 0.0f, 1.0f, Easing.Linear.easeIn );
@@ -560,15 +560,15 @@ public class MenuUI : MonoBehaviour {
   private void CheatScreen() {
     MenuUI.currentScreen = Screens.CheatScreen;
     GameObject.Find( "Overlay Camera" ).camera.depth = 2;
-    cheatGroup.Add( UIHelper.CreateImageCenter( "circle-menu-close.png", -165, -170 ) as UISprite );
-    cheatGroup.Add( UIHelper.CreateImageCenter( "circle-menu.png" ) as UISprite );
-    cheatGroup.Add( UIHelper.CreateImageCenter( "circle-outline.png" ) as UISprite );
+    cheatGroup.Add( UIHelper.CreateImageCenter( "circle-menu-close.png", -165, -170 ) );
+    cheatGroup.Add( UIHelper.CreateImageCenter( "circle-menu.png" ) );
+    cheatGroup.Add( UIHelper.CreateImageCenter( "circle-outline.png" ) );
 
     UIButton closeButton = UIHelper.CreateButtonCenter( "close-01.png", "close-02.png", -250, -233 );
     if ( UIHelper.platform == UIHelper.PlatformScales.iPad || UIHelper.platform == UIHelper.PlatformScales.iPhone ) {
       closeButton.normalTouchOffsets = new UIEdgeOffsets( 20 );
     }
-    cheatGroup.Add( closeButton as UISprite );
+    cheatGroup.Add( closeButton );
     closeButton.onTouchUpInside += delegate( UIButton sender ) {
       CheatScreenFade();
     };
@@ -595,16 +595,16 @@ public class MenuUI : MonoBehaviour {
     numImages[ 8 ] = UIHelper.CreateImageCenter( "cheat-button-num-08.png", -185, -60 );
     numImages[ 9 ] = UIHelper.CreateImageCenter( "cheat-button-num-09.png", -115, -155 );
 
-    cheatGroup.Add( colorZero as UISprite );
-    cheatGroup.Add( colorOne as UISprite );
-    cheatGroup.Add( colorTwo as UISprite );
-    cheatGroup.Add( colorThree as UISprite );
-    cheatGroup.Add( colorFour as UISprite );
-    cheatGroup.Add( colorFive as UISprite );
-    cheatGroup.Add( colorSix as UISprite );
-    cheatGroup.Add( colorSeven as UISprite );
-    cheatGroup.Add( colorEight as UISprite );
-    cheatGroup.Add( colorNine as UISprite );
+    cheatGroup.Add( colorZero );
+    cheatGroup.Add( colorOne );
+    cheatGroup.Add( colorTwo );
+    cheatGroup.Add( colorThree );
+    cheatGroup.Add( colorFour );
+    cheatGroup.Add( colorFive );
+    cheatGroup.Add( colorSix );
+    cheatGroup.Add( colorSeven );
+    cheatGroup.Add( colorEight );
+    cheatGroup.Add( colorNine );
 
 
     colorZero.onTouchUpInside += delegate( UIButton sender ) {
@@ -685,11 +685,11 @@ public class MenuUI : MonoBehaviour {
     circleBg = UIHelper.CreateImageCenter( "cheat-circle-locked.png", 0, 0, 1 );
     circlesInput = UIHelper.CreateImageCenter( "cheat-input-blue.png", 5, 86, 1 );
 
-    cheatGroup.Add( circleBg as UISprite );
-    cheatGroup.Add( circlesInput as UISprite );
+    cheatGroup.Add( circleBg );
+    cheatGroup.Add( circlesInput );
 
     for ( int j = 0; j < 10; j++ ) {
-      cheatGroup.Add( numImages[ j ] as UISprite );
+      cheatGroup.Add( numImages[ j ] );
       numImages[ j ].alphaFromTo( 1f, 0f, 0f, Easing.Linear.easeIn );
     }
 
@@ -698,10 +698,10 @@ public class MenuUI : MonoBehaviour {
     cheatSymbols[ 2 ] = UIHelper.CreateImageCenter( "s-" + cheatInput[ 2 ] + ".png", 15, 83, 1 );
     cheatSymbols[ 3 ] = UIHelper.CreateImageCenter( "s-" + cheatInput[ 3 ] + ".png", 45, 83, 1 );
 
-    cheatGroup.Add( cheatSymbols[ 0 ] as UISprite );
-    cheatGroup.Add( cheatSymbols[ 1 ] as UISprite );
-    cheatGroup.Add( cheatSymbols[ 2 ] as UISprite );
-    cheatGroup.Add( cheatSymbols[ 3 ] as UISprite );
+    cheatGroup.Add( cheatSymbols[ 0 ] );
+    cheatGroup.Add( cheatSymbols[ 1 ] );
+    cheatGroup.Add( cheatSymbols[ 2 ] );
+    cheatGroup.Add( cheatSymbols[ 3 ] );
 
     // Gets character circle
     GameObject CharCircle;
@@ -742,8 +742,8 @@ public class MenuUI : MonoBehaviour {
 
       circleBg = UIHelper.CreateImageCenter( CheatHelper.CheckCheatCode( cheatCode ), 0, 0, 1 );
       circlesInput = UIHelper.CreateImageCenter( "cheat-input-blue.png", 5, 86, 1 );
-      cheatGroup.Add( circleBg as UISprite );
-      cheatGroup.Add( circlesInput as UISprite );
+      cheatGroup.Add( circleBg );
+      cheatGroup.Add( circlesInput );
 
       cheatInput[ 0 ] = 11;
       cheatInput[ 1 ] = 11;
@@ -768,10 +768,10 @@ public class MenuUI : MonoBehaviour {
     cheatSymbols[ 2 ] = UIHelper.CreateImageCenter( "s-" + cheatInput[ 2 ] + ".png", 15, 83, 1 );
     cheatSymbols[ 3 ] = UIHelper.CreateImageCenter( "s-" + cheatInput[ 3 ] + ".png", 45, 83, 1 );
 
-    cheatGroup.Add( cheatSymbols[ 0 ] as UISprite );
-    cheatGroup.Add( cheatSymbols[ 1 ] as UISprite );
-    cheatGroup.Add( cheatSymbols[ 2 ] as UISprite );
-    cheatGroup.Add( cheatSymbols[ 3 ] as UISprite );
+    cheatGroup.Add( cheatSymbols[ 0 ] );
+    cheatGroup.Add( cheatSymbols[ 1 ] );
+    cheatGroup.Add( cheatSymbols[ 2 ] );
+    cheatGroup.Add( cheatSymbols[ 3 ] );
 
     Debug.Log( "Got Here" );
   }
@@ -817,9 +817,9 @@ public class MenuUI : MonoBehaviour {
     lineCircle.radiusModifier = 2.1f;
     lineCircle.lineWidth = 0.6f;
     lineCircle.SetUp();
-    rateGroup.Add( UIHelper.CreateImageCenter( "circle-menu-close.png", -165, -170 ) as UISprite );
-    rateGroup.Add( UIHelper.CreateImageCenter( "circle-menu.png" ) as UISprite );
-    rateGroup.Add( UIHelper.CreateImageCenter( "circle-menu-rate.png" ) as UISprite );
+    rateGroup.Add( UIHelper.CreateImageCenter( "circle-menu-close.png", -165, -170 ) );
+    rateGroup.Add( UIHelper.CreateImageCenter( "circle-menu.png" ) );
+    rateGroup.Add( UIHelper.CreateImageCenter( "circle-menu-rate.png" ) );
 
     UIButton closeButton;
     if ( UIHelper.platform == UIHelper.PlatformScales.iPhone ) {
@@ -827,7 +827,7 @@ public class MenuUI : MonoBehaviour {
     } else {
       closeButton = UIHelper.CreateButtonCenter( "close-01.png", "close-02.png", -250, -233 );
     }
-    rateGroup.Add( closeButton as UISprite );
+    rateGroup.Add( closeButton );
     closeButton.onTouchUpInside += delegate( UIButton sender ) {
       RateScreenFade();
     };
