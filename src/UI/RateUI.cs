@@ -32,9 +32,9 @@ public class RateUI : MonoBehaviour {
 	
 	void RateScreen(){
 		if(InputHelper.inputFaction == ShipSprite.Faction.Jedi)
-			minifigCircle = (((GameObject)Instantiate(Resources.Load("CharacterPrefabs/Circles/AnakinKidCircle"))).GetComponent<MinifigCircleUI>());
+			minifigCircle = ((GameObject)Instantiate(Resources.Load("CharacterPrefabs/Circles/AnakinKidCircle"))).GetComponent<MinifigCircleUI>();
 		else
-			minifigCircle = (((GameObject)Instantiate(Resources.Load("CharacterPrefabs/Circles/AnakinAdultCircle"))).GetComponent<MinifigCircleUI>());
+			minifigCircle = ((GameObject)Instantiate(Resources.Load("CharacterPrefabs/Circles/AnakinAdultCircle"))).GetComponent<MinifigCircleUI>();
 		minifigCircle.transform.position = GameObject.Find("circlePos01").transform.position;
 		
 		

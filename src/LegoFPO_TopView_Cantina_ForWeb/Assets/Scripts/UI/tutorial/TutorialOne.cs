@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 public class TutorialOne : MonoBehaviour {
 	
@@ -22,7 +23,7 @@ public class TutorialOne : MonoBehaviour {
 	
 	public string levelName;
 	
-	private System.Collections.Generic.List<Planet> planetsSelected = new System.Collections.Generic.List<Planet>();
+	private List<Planet> planetsSelected = new List<Planet>();
 	
 	private Planet rayPlanet;
 	private Planet prevRayPlanet;
@@ -55,7 +56,7 @@ public class TutorialOne : MonoBehaviour {
 		
 		AudioHelper.SetUp();
 		
-		Planet.planetList = new System.Collections.Generic.List<Planet>();
+		Planet.planetList = new List<Planet>();
 		Planet.jediShipType = jediShip;
 		Planet.darkSideShipType = darkSideShip;
 		Planet.otherShipType = otherShip;
@@ -208,7 +209,7 @@ public class TutorialOne : MonoBehaviour {
 		
 		MiniFig.miniFigDict.Clear();
 		
-		Planet.planetList = new System.Collections.Generic.List<Planet>();
+		Planet.planetList = new List<Planet>();
 		
 		Ship3D.Clear();
 		Explosion.Clear();
@@ -244,7 +245,7 @@ public class TutorialOne : MonoBehaviour {
 	private void Update()
 	{
 		rayPlanet = RayCastPlanet();
-		if ((moveIndex - 1 < cursorMovePos.Length) && ((moveIndex - 1) >= 0))
+		if (moveIndex - 1 < cursorMovePos.Length && moveIndex - 1 >= 0)
 		{
 			cursor.transform.position = Vector3.Lerp(cursor.transform.position, cursorMovePos[moveIndex - 1], Time.deltaTime * 3);
 			if (crosshair != null)
@@ -276,8 +277,8 @@ public class TutorialOne : MonoBehaviour {
 	
 	private void ClickCursorDown()
 	{
-		if ((rayPlanet)
-			&& (!planetsSelected.Contains(rayPlanet)))
+		if (rayPlanet
+			&& !planetsSelected.Contains(rayPlanet))
 		{
 			rayPlanet.Unhighlight();
 		}
@@ -293,8 +294,8 @@ public class TutorialOne : MonoBehaviour {
 			ClearPlanetsSelected();
 		}
 		
-		if ((rayPlanet)
-			&& (planetsSelected.Count > 0))
+		if (rayPlanet
+			&& planetsSelected.Count > 0)
 		{
 			rayPlanet.Highlight();
 		}
@@ -306,9 +307,9 @@ public class TutorialOne : MonoBehaviour {
 		{
 			ClearPlanetsSelected();
 		}
-		else if ((rayPlanet)
-				&& (planetsSelected.Count > 0)
-				&& (rayPlanet != planetsSelected[0]))
+		else if (rayPlanet
+				&& planetsSelected.Count > 0
+				&& rayPlanet != planetsSelected[0])
 		{
 			PerformMove(rayPlanet);
 		}
