@@ -91,7 +91,7 @@ public class Planet : MonoBehaviour {
         selectPlanetRenderer.enabled = false;
 
         GameObject posHelper = Instantiate(Resources.Load("PlanetPosHelper")) as GameObject;
-        posHelper.transform.transform.position = transform.position;
+        posHelper.transform.position = transform.position;
         posHelper.transform.localScale = transform.localScale;
         var posArray = posHelper.GetComponentsInChildren<Renderer>();
         foreach (Renderer r in posArray) {
@@ -402,8 +402,7 @@ public class Planet : MonoBehaviour {
             return;
         }
 
-        foreach (Ship3D s in launchTube) {
-            Ship3D newShip = s;
+        foreach (Ship3D newShip in launchTube) {
             launchTube.Remove(newShip);
             newShip.orbitingPlanet = false;
             if (newShip.transform.position.x < transform.position.x) {

@@ -95,7 +95,7 @@ public class AudioHelper : MonoBehaviour
         //Set up the music source
         var bg = Instantiate(new GameObject("bgMusic")) as GameObject;
         bg.AddComponent(typeof(AudioSource));
-        bgMusic = ((GameObject)bg).GetComponent<AudioSource>();
+        bgMusic = bg.GetComponent<AudioSource>();
         
         //Resources.Load is how we load audio, this array is returned based off of the type passed into the function
         music = new AudioClip[] { Resources.Load("Audio/Music/The Imperial March Loop") as AudioClip, Resources.Load("Audio/Music/MusicWin") as AudioClip, Resources.Load("Audio/Music/MusicLose") as AudioClip, Resources.Load("Audio/Music/MusicIntro") as AudioClip, Resources.Load("Audio/Music/MusicMenu") as AudioClip, Resources.Load("Audio/Music/MusicGameWin") as AudioClip };
