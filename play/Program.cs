@@ -43,9 +43,13 @@ public static class Play {
 	public static string Command (string line) {
 		string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if(w.Length == 0) return "";
-		float x = w.Length > 2 ? Num(w[1]) : 0, y = w.Length > 2 ? Num(w[2]) : 0;
+		float x = 0, y = 0;
+		if(Array.IndexOf(new[] { "click", "down", "up", "move" }, w[0]) >= 0 && !(w.Length > 2 && Num(w[1], out x) & Num(w[2], out y)))
+			return "usage: " + w[0] + " X Y\n";
 		switch(w[0]) {
-		case "wait": Wait(Num(w[1])); break;
+		case "wait":
+			if(w.Length < 2 || !Num(w[1], out x)) return "usage: wait SECONDS\n";
+			Wait(x); break;
 		case "click": Click(x, y); break;
 		case "down": Engine.SetMouse(x, y); Engine.SetButton(0, true); Engine.Frame(step); break;
 		case "up": Engine.SetMouse(x, y); Engine.SetButton(0, false); Engine.Frame(step); break;
@@ -54,14 +58,16 @@ public static class Play {
 			KeyCode key;
 			if(w.Length < 2 || !Enum.TryParse(w[1], true, out key)) return "unknown key: " + line + "\n";
 			Engine.PressKey(key); Engine.Frame(step); break;
-		case "load": Application.LoadLevel(line.Trim().Substring(5)); Engine.Frame(step); break;
+		case "load":
+			if(w.Length < 2) return "usage: load SCENE\n";
+			Application.LoadLevel(line.Trim().Substring(5)); Engine.Frame(step); break;
 		case "screen": return Screen();
 		default: return "unknown command: " + line + "\n";
 		}
 		return "";
 	}
 
-	static float Num (string s) { return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture); }
+	static bool Num (string s, out float n) { return float.TryParse(s, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out n); }
 
 	/// <summary>What a player would see: the level, the UI elements, the planets.</summary>
 	public static string Screen () {

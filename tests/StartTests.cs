@@ -7,6 +7,10 @@ public class StartTests : GameTest {
 		Start(null);
 		Assert.Equal("preloader", Application.loadedLevelName);
 		Assert.Equal("unknown key: key Escape\n", Play.Command("key Escape"));
+		Assert.Equal("usage: wait SECONDS\n", Play.Command("wait"));
+		Assert.Equal("usage: wait SECONDS\n", Play.Command("wait soon"));
+		Assert.Equal("usage: load SCENE\n", Play.Command("load"));
+		Assert.Equal("usage: click X Y\n", Play.Command("click 100"));
 		Wait(3);
 		Assert.Equal("menus", Application.loadedLevelName);
 		Assert.NotNull(Element("title-fg.png"));
