@@ -167,13 +167,19 @@ public class EndTests : LevelTests {
 		Assert.True(advert.expArray.All(e => e.exploding));
 		Assert.False(advert.advertCube);
 		Assert.NotNull(Element("lego-website-url-new.png"));
-		Wait(6.5f);
+		Wait(2.4f);
+		Assert.DoesNotContain(advert.expArray, e => e.exploding);
+		Wait(4.1f);
 		Assert.Equal("levelSelect", Application.loadedLevelName);
 
 		Start("AA2");
 		Wait(0.5f);
 		Click(500, 400);
-		Wait(1.6f);
+		Wait(0.1f);
+		Click(500, 400);
+		Wait(0.1f);
+		Assert.True(AudioHelper.bgMusic.volume > 0.2f);
+		Wait(1.3f);
 		Assert.Equal("levelSelect", Application.loadedLevelName);
 		Assert.Equal(0, Engine.exceptionCount);
 	}

@@ -134,6 +134,10 @@ public class PlayingTests : LevelTests {
 		Wait(1.5f);
 		Assert.Equal(home.shipsJedi.Count + "/10", Play.Shows(home.planetUI));
 		Assert.NotEqual("6/10", Play.Shows(home.planetUI));
+
+		Find<GameUI>(g => true).survivalTimer = 3599;
+		Wait(1);
+		Assert.NotNull(Element("01:00:00"));
 	}
 
 	[Fact]

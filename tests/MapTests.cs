@@ -40,6 +40,8 @@ public class MapTests : GameTest {
 		Wait(1);
 		Assert.True(Shows(3, "gold"));
 		Assert.True(Shows(7, "play"));
+		Command("move", OnScreen(Level(3).transform));
+		Assert.True(PlanetStatusUI.planetStatusUI[3].hovering);
 		ClickAt(Level(7).transform);
 		Wait(1.5f);
 		Assert.Equal("JediCutScene01", Application.loadedLevelName);
@@ -72,6 +74,14 @@ public class MapTests : GameTest {
 	public void LevelSelectOptionsGoBackToTheMenus () {
 		Start("levelSelect");
 		Wait(1);
+		ClickElement("options-01.png");
+		Wait(1);
+		ClickElement("op-button-return-01.png");
+		Wait(1);
+		ClickElement("play-01.png");
+		Wait(1.5f);
+		Assert.Null(Element("options-bg-2.png"));
+		Assert.Equal(1, Time.timeScale);
 		ClickElement("options-01.png");
 		Wait(1);
 		ClickElement("Button-Faction-Select-1.png");

@@ -14,8 +14,12 @@ public class MenuTests : GameTest {
 
 	[Fact]
 	public void TitleToMapPickingTheDarkSide () {
-		ToFactionSelect();
+		Start("menus");
+		Wait(0.5f);
+		ClickElement("titleScreenButton-03.png");
+		Wait(3);
 		Assert.Null(Element("title-fg.png"));
+		Assert.False(MenuUI.menuUI.goTitleScreenAlpha[0].renderer.enabled);
 		Assert.True(Side(ShipSprite.Faction.Jedi).GetComponent<LineRenderer>() != null);
 		Vector3 dark = OnScreen(Side(ShipSprite.Faction.DarkSide).transform);
 		Assert.InRange(dark.x, 0, UnityEngine.Screen.width);
@@ -58,6 +62,10 @@ public class MenuTests : GameTest {
 		Assert.Equal(1, SaveHelper.GetLevelsUnlocked());
 		Assert.Empty(circle.positions);
 		Assert.NotNull(Element("options-bg-1.png"));
+		ClickElement("close-01.png");
+		Wait(2.5f);
+		Assert.NotNull(Element("lego-logo-01.png"));
+		Assert.Equal(2, MenuUI.menuUI.sideGroup.Count);
 		Assert.Equal(0, Engine.exceptionCount);
 	}
 

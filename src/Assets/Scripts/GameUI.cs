@@ -587,11 +587,6 @@ public class GameUI : MonoBehaviour {
 
 	void UpdateTimer() {
 
-		if((survivalTimer/60) > 59) {
-			survivalTimer = 0;
-			hours ++;
-		}
-
 		if(pause || finished) {
 			return;
 		}
@@ -600,6 +595,7 @@ public class GameUI : MonoBehaviour {
 		if(survivalTimer < 0) {
 			survivalTimer = 0;
 		}
+		hours = Mathf.FloorToInt(survivalTimer / 3600);
 
 		string text = "";
 
@@ -609,10 +605,10 @@ public class GameUI : MonoBehaviour {
 			text = hours + ":";
 		}
 		
-		if((survivalTimer/60) < 10) {
-			text += "0" + Mathf.FloorToInt(survivalTimer/60) + ":";
+		if((survivalTimer/60) % 60 < 10) {
+			text += "0" + Mathf.FloorToInt(survivalTimer/60) % 60 + ":";
 		} else {
-			text += Mathf.FloorToInt(survivalTimer/60) + ":";
+			text += Mathf.FloorToInt(survivalTimer/60) % 60 + ":";
 		}
 		
 		int secs = (int)survivalTimer;

@@ -216,6 +216,7 @@ public class LevelTransition : MonoBehaviour {
 			Time.timeScale = 1.0f;
 			menu1Button.hidden  = false;
 			menu2Button.hidden  = true;
+			levelResetConfirm = false;
 			OptionsScreenFade();
 			enableOptions = false;
 		};
@@ -601,7 +602,7 @@ public class LevelTransition : MonoBehaviour {
 				if(hit.collider.gameObject.GetComponent<PlanetSelect>().unlocked)
 				{
 					CursorUI.ShowFrame();
-					PlanetStatusUI.planetStatusUI[planetSelected.levelNumber].hovering = true;
+					PlanetStatusUI.planetStatusUI[hit.collider.gameObject.GetComponent<PlanetSelect>().levelNumber].hovering = true;
 					if(planetSelected == hit.collider.gameObject.GetComponent<PlanetSelect>())
 						return true;
 					

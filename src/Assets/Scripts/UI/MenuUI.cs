@@ -146,7 +146,7 @@ public class MenuUI : MonoBehaviour {
   private void TitleScreenFade() {
     enableOptions = false;
     MenuUI.currentScreen = Screens.FactionSelect;
-    CancelInvoke( "UpdateTitle" );
+    CancelInvoke( "AlphaInTitleScreen" );
 
     foreach ( GameObject go in goTitleScreenAlpha ) {
       go.renderer.material.shader = transShader;
@@ -180,6 +180,7 @@ public class MenuUI : MonoBehaviour {
     foreach ( UISprite uiSprite in titleGroup ) {
       uiSprite.destroy();
     }
+    titleGroup.Clear();
 
     if ( !optionsFade ) {
       SideScreen();
@@ -273,6 +274,7 @@ public class MenuUI : MonoBehaviour {
     foreach ( UISprite uiSprite in sideGroup ) {
       uiSprite.destroy();
     }
+    sideGroup.Clear();
     if ( !optionsFade ) {
       UIHelper.useDefault = true;
       Application.LoadLevel( "levelSelect" );
@@ -794,6 +796,7 @@ public class MenuUI : MonoBehaviour {
     foreach ( UISprite uiSprite in cheatGroup ) {
       uiSprite.destroy();
     }
+    cheatGroup.Clear();
 
     if ( !optionsFade ) {
       UIHelper.useDefault = true;

@@ -181,6 +181,7 @@ public class OptionsScreensUI : MonoBehaviour
         {
             o.destroy();
         }
+        frameObjects.Clear();
     }
    
     /// <summary>

@@ -490,6 +490,7 @@ public class LevelSelectUI : MonoBehaviour {
 			menu1Button.hidden = false;
 			menu2Button.hidden = true;
 			
+			levelResetConfirm = false;
 			OptionsScreenFade();
 			
 			enableOptions = false;
@@ -993,7 +994,7 @@ public class LevelSelectUI : MonoBehaviour {
 				if(hit.collider.gameObject.GetComponent<PlanetSelect>().unlocked)
 				{
 					CursorUI.ShowFrame();
-					PlanetStatusUI.planetStatusUI[planetSelected.levelNumber].hovering = true;
+					PlanetStatusUI.planetStatusUI[hit.collider.gameObject.GetComponent<PlanetSelect>().levelNumber].hovering = true;
 					
 					if (planetSelected == hit.collider.gameObject.GetComponent<PlanetSelect>())
 					{	

@@ -112,7 +112,6 @@ public class AA2UI : MonoBehaviour {
 		{
 			expItem.Explode();
 		}
-		Invoke("DestroyGameObject", 2.5f);
 		Invoke ("FadeOut", 4.6f);
 		Destroy(advertCube);
 		CancelInvoke("ZoomIn");
@@ -139,6 +138,10 @@ public class AA2UI : MonoBehaviour {
 	
 	void FadeOut()
 	{
+		if (IsInvoking("LoadLev"))
+		{
+			return;
+		}
 		fade.HideObj();
 		fade.StartFadeInObj();
 		if (legoUrl != null)
