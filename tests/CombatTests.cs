@@ -10,6 +10,7 @@ public class CombatTests : LevelTests {
 		StartLevel("Jedi01", 1);
 		StopAI();
 		Planet naboo = P("Naboo");
+		Assert.Equal(1f, P("Tatooine").GetAttackRate(ShipSprite.Faction.Jedi));
 		Drag(P("Tatooine").transform, naboo.transform);
 		Wait(7);
 		P("Mustafar").Launch(0.5f, naboo, ShipSprite.Faction.DarkSide);
@@ -32,6 +33,7 @@ public class CombatTests : LevelTests {
 		Assert.Equal(Ship3D.darkSideShipsSpawned - Ship3D.darkSideShipsDestroyed, Ship3D.darkSideCount);
 		Assert.Equal(Ship3D.objectPoolActive.Count, Ship3D.jediCount + Ship3D.darkSideCount);
 		Assert.Equal(pool, Ship3D.objectPoolFree.Count + Ship3D.objectPoolActive.Count);
+		Assert.All(Ship3D.objectPoolFree.SelectMany(go => go.GetComponent<Ship3D>().shipRenderers).SelectMany(r => r.GetComponentsInChildren<ThrusterAnim>()), t => Assert.False(t.enabled));
 		Assert.Equal(0, Engine.exceptionCount);
 	}
 

@@ -26,7 +26,7 @@ public abstract class GameTest : IDisposable {
 		LevelSelectUI.lastSelectedPlanet = 1;
 		LevelSelectUI.loading = LevelTransition.loading = false;
 		GameUI.advertWaitLevels = 2;
-		CheatHelper.drumsticks = false;
+		CheatHelper.drumsticks = CheatHelper.unlockLevelsCheat = false;
 		Playtomic.calls.Clear();
 	}
 

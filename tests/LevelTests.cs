@@ -119,6 +119,12 @@ public class PlayingTests : LevelTests {
 		}
 		Assert.NotNull(sent);
 		Assert.Contains(sent.targetPlanet, mustafar.planetsAccessable);
+
+		EnemyAIBasic ai = Find<EnemyAIBasic>(a => true);
+		ai.openingTacticsTimer = 0;
+		ai.CancelInvoke();
+		ai.InvokeRepeating("PerformAction", 0, 0.1f);
+		WaitFor(() => ai.lastChose == EnemyAIBasic.Tactic.WildCard, 20);
 		Assert.Equal(0, Engine.exceptionCount);
 	}
 

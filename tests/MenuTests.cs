@@ -81,7 +81,9 @@ public class MenuTests : GameTest {
 		Wait(2);
 		Assert.Equal("CheatScreen", Application.loadedLevelName);
 		TypeCode(3, 8, 7, 5);
+		TypeCode(3, 8, 7, 5);
 		Assert.NotNull(Element("cheat-screens-lu.png"));
+		Assert.Single(Playtomic.calls, c => c == "CustomMetric LevelsCheatActivated");
 		Assert.Equal(23, SaveHelper.GetLevelsUnlocked(ShipSprite.Faction.Jedi));
 		Assert.Equal(23, SaveHelper.GetLevelsUnlocked(ShipSprite.Faction.DarkSide));
 

@@ -15,6 +15,7 @@ public class StartTests : GameTest {
 		Assert.Equal("menus", Application.loadedLevelName);
 		Assert.NotNull(Element("title-fg.png"));
 		Assert.IsType<UIButton>(Element("titleScreenButton-03.png"));
+		Assert.NotNull(GameObject.Find("bgMusic").GetComponent<AudioSource>());
 		Assert.Equal(0, Engine.exceptionCount);
 	}
 }

@@ -497,13 +497,13 @@ public class Planet : MonoBehaviour {
         float attackBonus = 0;
         switch (faction) {
             case ShipSprite.Faction.Jedi:
-                attackBonus = 3 / shipsJedi.Count;
+                attackBonus = 3f / shipsJedi.Count;
                 break;
             case ShipSprite.Faction.DarkSide:
-                attackBonus = 3 / shipsDarkSide.Count;
+                attackBonus = 3f / shipsDarkSide.Count;
                 break;
             case ShipSprite.Faction.Other:
-                attackBonus = 3 / shipsOther.Count;
+                attackBonus = 3f / shipsOther.Count;
                 break;
         }
         return 0.5f + attackBonus; 

@@ -123,7 +123,7 @@ public class EnemyAIBasic : MonoBehaviour
 
     int RollDice()
     {
-        return UnityEngine.Random.Range(0, 9);
+        return UnityEngine.Random.Range(0, 10);
     }
 
     void PerformAction()

@@ -93,7 +93,7 @@ public class AudioHelper : MonoBehaviour
     private static void SetUpMusic()
     {
         //Set up the music source
-        var bg = Instantiate(new GameObject("bgMusic")) as GameObject;
+        var bg = new GameObject("bgMusic");
         bg.AddComponent(typeof(AudioSource));
         bgMusic = bg.GetComponent<AudioSource>();
         

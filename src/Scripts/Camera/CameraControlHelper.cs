@@ -93,6 +93,7 @@ public class CameraControlHelper : MonoBehaviour {
         currentShakeTimer = lengthOfTime;
         fullShakeTimer = lengthOfTime;
 
+        CancelInvoke("ShakeUpdate");
         InvokeRepeating("ShakeUpdate", 0f, Time.fixedDeltaTime);
     }
 

@@ -12,6 +12,7 @@ public class CheatHelper : MonoBehaviour
     public static bool drumsticks = false;
     public static bool blackHoleCheat = false;
     public static bool asteroidCheat = false;
+    public static bool unlockLevelsCheat = false;
 
     //Non gameplay sprite
     public static UISprite lastImage=null;
@@ -94,10 +95,12 @@ public class CheatHelper : MonoBehaviour
         else if (cheatCode == unlockLevelsCode)
         {
             //Log if not previously attempted
-            if (!drumsticks)
+            if (!unlockLevelsCheat)
             {
                 TrackingHelper.LogCheat("LevelsCheatActivated");
             }
+
+            unlockLevelsCheat = true;
 
             UnlockAllLevels();
 

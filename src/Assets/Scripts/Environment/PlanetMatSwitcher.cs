@@ -29,7 +29,7 @@ public class PlanetMatSwitcher : MonoBehaviour
         {
             return jediPlanetMats [lev];
         }
-        else if (darksidePlanetMats[lev] != null)
+        else if (faction != ShipSprite.Faction.Jedi && darksidePlanetMats[lev] != null)
         {
             return darksidePlanetMats [lev];
         }

@@ -176,11 +176,11 @@ public class Ship3D : MonoBehaviour {
 
         foreach (ThrusterAnim r in go.GetComponent<Ship3D>().shipRenderers[(int)go.GetComponent<Ship3D>().ship].GetComponentsInChildren<ThrusterAnim>())
         {
-            r.enabled = true;
+            r.enabled = false;
         }
 
         ThrusterAnim ta = so.shipRenderers[(int)go.GetComponent<Ship3D>().ship].GetComponentInChildren<ThrusterAnim>();
-        ta.enabled = true;
+        ta.enabled = false;
 
 		if(go.GetComponent<TrailRenderer>()) {
 			go.GetComponent<TrailRenderer>().enabled = false;

@@ -248,7 +248,7 @@ public class ShipSprite : MonoBehaviour {
 		
 			if(frameCurrent == frameTarget) return;
 			
-			frameDelay -= Time.fixedDeltaTime;
+			frameDelay -= Time.deltaTime;
 			if(frameDelay > 0) {
 				return;
 			}
